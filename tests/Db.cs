@@ -24,11 +24,13 @@ namespace mCourier.Tests
         {
             if (!created)
             {
-                var admin = new NpgsqlConnectionStringBuilder(ConnectionString) { Database = "postgres" };
+                var admin = new NpgsqlConnectionStringBuilder(ConnectionString);
+                string name = admin.Database;
+                admin.Database = "postgres";
                 using (var con = new NpgsqlConnection(admin.ConnectionString))
                 {
-                    con.Execute("DROP DATABASE IF EXISTS mcourier_test WITH (FORCE)");
-                    con.Execute("CREATE DATABASE mcourier_test");
+                    con.Execute("DROP DATABASE IF EXISTS " + name + " WITH (FORCE)");
+                    con.Execute("CREATE DATABASE " + name);
                 }
                 Exec(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sql")));
                 created = true;
