@@ -121,21 +121,22 @@ CREATE TABLE ParcelInDetail (PIDId serial PRIMARY KEY, InwardDate timestamp NOT 
 CREATE TABLE LocalOutwardMaster (LOMId serial PRIMARY KEY, BranchId int NOT NULL, OutwardType varchar(20), ManifestNo varchar(30) NOT NULL,
     ForwardTo int, DeliveryBoyName varchar(100), OutwardDate timestamp NOT NULL, TotWtKgs int, TotWtGms int, TotPcs int,
     Remarks varchar(250), IsPrint boolean NOT NULL DEFAULT false, IsConfirm boolean NOT NULL DEFAULT false, StateId int,
-    CreatedBy int, CreatedDate timestamp NOT NULL DEFAULT now());
+    CreatedBy int, CreatedDate timestamp NOT NULL DEFAULT now(), UpdatedBy int, UpdatedDate timestamp);
 
 CREATE TABLE LocalOutwardDetails (LODId serial PRIMARY KEY, LOMId int NOT NULL, PId int, Prefix varchar(10),
     FullCNoteNo varchar(30) NOT NULL, AWBNo varchar(20), MasterCNoteNo varchar(30), WtKgs int, WtGms int, Pcs int,
     Remarks varchar(250), IsReceived boolean NOT NULL DEFAULT false, DestinationId int, CreatedBy int,
-    CreatedDate timestamp NOT NULL DEFAULT now());
+    CreatedDate timestamp NOT NULL DEFAULT now(), UpdatedBy int, UpdatedDate timestamp);
 
 CREATE TABLE LocalInwardMaster (LIMId serial PRIMARY KEY, InwardType varchar(20), InwardNo varchar(30) NOT NULL,
     InwardDate timestamp NOT NULL, ReceivedBy int NOT NULL, ReceivedFromId int, TotWtKgs int, TotWtGms int, TotPcs int,
     Remarks varchar(250), IsOutBase boolean NOT NULL DEFAULT false, IsConfirm boolean NOT NULL DEFAULT false,
-    CreatedBy int, CreatedDate timestamp NOT NULL DEFAULT now());
+    CreatedBy int, CreatedDate timestamp NOT NULL DEFAULT now(), UpdatedBy int, UpdatedDate timestamp);
 
 CREATE TABLE LocalInwardDetails (LIDId serial PRIMARY KEY, LIMId int NOT NULL, PId int, Prefix varchar(10),
     FullCNoteNo varchar(30) NOT NULL, AWBNo varchar(20), MasterCNoteNo varchar(30), WtKgs int, WtGms int, Pcs int,
-    DestinationId int, Remarks varchar(250), RecFromBranchId int, CreatedBy int, CreatedDate timestamp NOT NULL DEFAULT now());
+    DestinationId int, Remarks varchar(250), RecFromBranchId int, CreatedBy int, CreatedDate timestamp NOT NULL DEFAULT now(),
+    UpdatedBy int, UpdatedDate timestamp);
 
 -- Out for delivery: delivery run sheets (DRS) and their scanned pages
 
