@@ -116,7 +116,7 @@ namespace mCourier_WCF
                 string strMasterCNoteNo = "";
                 string strRecBranch = "";
                 string strWt = "";
-                string strWtGrm = "";
+                string strWtGrm = "0";
                 string strPcs = "";
                 strPId = lstCNChk[0].ProductId.Value.ToString();
                 strPref = lstCNChk[0].Prefix.ToString();
