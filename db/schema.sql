@@ -86,7 +86,7 @@ CREATE TABLE BookingDetails (BDId serial PRIMARY KEY, BookingId int NOT NULL, PC
 CREATE TABLE OGMOutwardMaster (OGMOutwardMId serial PRIMARY KEY, BranchId int, OutwardTypeId varchar(20), OGMNo varchar(30) NOT NULL,
     OutwardDate timestamp NOT NULL, OutwardModeId varchar(20), ForwardedTo int, OTC varchar(30), IsPrime boolean NOT NULL DEFAULT false,
     Remarks varchar(250), StateId int, TotalWtKg numeric(12,3), TotalPcs int, DoxType varchar(20),
-    IsConfirm boolean NOT NULL DEFAULT false, CreatedBy int, CreatedDate timestamp NOT NULL DEFAULT now());
+    IsConfirm boolean NOT NULL DEFAULT false, CreatedBy int, CreatedDate timestamp NOT NULL DEFAULT now(), UpdatedBy int, UpdatedDate timestamp);
 
 CREATE TABLE OGMOutwardDetails (OGMOutwardDId serial PRIMARY KEY, OGMOutwardMId int NOT NULL, PId int, Prefix varchar(10),
     FullCNoteNo varchar(30) NOT NULL, CNoteNo varchar(20) NOT NULL, BagNo varchar(30), BagType varchar(20),
