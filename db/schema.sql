@@ -62,11 +62,14 @@ CREATE TABLE Notification (NotificationId serial PRIMARY KEY, UserName varchar(5
 
 -- Booking
 
-CREATE TABLE CashQuotation (CQId serial PRIMARY KEY, BranchId int NOT NULL, TypeId varchar(20), DestinationType varchar(20) NOT NULL,
+-- A branch's cash rates for a booking type: DestinationType 'CITY' (DestId a city) or 'STATE' (DestId a state, -99 any other state);
+-- QType 'Minimum' (Rate is the least amount) or a slab (Rate per SlabWt from StartWt to EndWt, in grams for RateType 'GRAM', else kg).
+CREATE TABLE CashQuotation (CQId serial PRIMARY KEY, BranchId int NOT NULL, TypeId varchar(20) NOT NULL, DestinationType varchar(20) NOT NULL,
     DestId int NOT NULL, QType varchar(10) NOT NULL, RateType varchar(20) NOT NULL, Rate numeric(12,2),
     StartWt numeric(12,3), EndWt numeric(12,3), SlabWt numeric(12,3));
 
--- TypeId: the booking type (cash, credit, ...; 'CANCEL' for a cancelled booking).
+-- TypeId: the booking type ('CANCEL' for a cancelled booking); BookingImage: as the app sends it ('Cash' marks a cash booking).
+-- BranchId: the sub-branch booked for, else the booking branch; SBBranchId: the booking branch when a sub-branch was given, else 0.
 CREATE TABLE BookingMaster (BookingId serial PRIMARY KEY, BookingDate timestamp NOT NULL, ProductId int NOT NULL,
     Prefix varchar(10), FullCNoteNo varchar(30) NOT NULL, CNoteNo varchar(20) NOT NULL, ClientID int, BranchId int,
     BookingMode varchar(20), TypeId varchar(20), BookingImage varchar(250), IsCopyLoad varchar(10),
