@@ -102,9 +102,9 @@ CREATE TABLE OGMInwardDetails (OGMInwardDId serial PRIMARY KEY, OGMInwardMId int
     FullCNoteNo varchar(30) NOT NULL, CNoteNo varchar(20) NOT NULL, WtKgs int, WtGms int, Pcs int, DestinationCityId int,
     Remarks varchar(250), CreatedBy int, CreatedDate timestamp NOT NULL DEFAULT now());
 
--- Bags forwarded by a branch and bags taken in, with the C.Notes they hold
+-- Bags forwarded by a branch (to ForwardTo) and bags taken in, with the C.Notes they hold
 
-CREATE TABLE OGMBagForward (BagForwardId serial PRIMARY KEY, BranchId int NOT NULL, BagNo varchar(30) NOT NULL,
+CREATE TABLE OGMBagForward (BagForwardId serial PRIMARY KEY, BranchId int NOT NULL, ForwardTo int, BagNo varchar(30) NOT NULL,
     CNoteNo varchar(20) NOT NULL, ForwardDate timestamp NOT NULL DEFAULT now(), CreatedBy int);
 
 CREATE TABLE BagInward (BagInwardId serial PRIMARY KEY, BranchId int NOT NULL, BagNo varchar(30) NOT NULL,
