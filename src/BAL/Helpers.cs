@@ -10,6 +10,12 @@ namespace mCourier_BAL
         {
             return new string((s ?? "").Where(char.IsDigit).ToArray());
         }
+
+        // A date filter as the app sends it: its day, or null ("" means no limit).
+        internal static DateTime? ToDay(this string s)
+        {
+            return string.IsNullOrWhiteSpace(s) ? (DateTime?)null : Convert.ToDateTime(s).Date;
+        }
     }
 
     public enum ENMOutForDeliveryGetType

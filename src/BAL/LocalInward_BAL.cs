@@ -72,8 +72,8 @@ namespace mCourier_BAL
         // The inwards of a branch (0: all) from a branch (0: all) of a type ("": all), fromDate to toDate ("": open), newest first.
         public List<USP_SEL_LocalInwardMaster_Result> selLocalInwardMaster(int branchId, string fromDate, string toDate, int fromBranchId, string inwardType)
         {
-            DateTime? from = string.IsNullOrEmpty(fromDate) ? (DateTime?)null : Convert.ToDateTime(fromDate).Date;
-            DateTime? to = string.IsNullOrEmpty(toDate) ? (DateTime?)null : Convert.ToDateTime(toDate).Date.AddDays(1);
+            DateTime? from = fromDate.ToDay();
+            DateTime? to = toDate.ToDay()?.AddDays(1);
             return DB.Query<USP_SEL_LocalInwardMaster_Result>(@"SELECT m.LIMId, m.InwardType, m.InwardNo, m.InwardDate, m.ReceivedBy, b.BranchName AS ReceivedByName,
                 m.ReceivedFromId, f.BranchName AS ReceivedFromName, m.TotWtKgs, m.TotWtGms, m.TotPcs, m.Remarks, m.IsOutBase, m.IsConfirm
                 FROM LocalInwardMaster m LEFT JOIN BranchMaster b ON b.BranchId = m.ReceivedBy LEFT JOIN BranchMaster f ON f.BranchId = m.ReceivedFromId

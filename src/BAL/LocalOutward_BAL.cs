@@ -63,8 +63,8 @@ namespace mCourier_BAL
         // The manifests of a branch (0: all) from fromDate to toDate ("": open), newest first.
         public List<USP_SEL_LocalOutwardMaster_API_Result> selLocalOutwardMasterAPI(int branchId, string fromDate, string toDate)
         {
-            DateTime? from = string.IsNullOrEmpty(fromDate) ? (DateTime?)null : Convert.ToDateTime(fromDate).Date;
-            DateTime? to = string.IsNullOrEmpty(toDate) ? (DateTime?)null : Convert.ToDateTime(toDate).Date.AddDays(1);
+            DateTime? from = fromDate.ToDay();
+            DateTime? to = toDate.ToDay()?.AddDays(1);
             return DB.Query<USP_SEL_LocalOutwardMaster_API_Result>(@"SELECT m.LOMId, m.BranchId, b.BranchName, COALESCE(m.OutwardType, '') AS OutwardType, m.ManifestNo, COALESCE(m.ForwardTo, 0) AS ForwardTo,
                 f.BranchName AS ForwardToName,
                 m.DeliveryBoyName, m.OutwardDate, m.TotWtKgs, m.TotWtGms, m.TotPcs, m.Remarks, m.IsPrint, m.IsConfirm

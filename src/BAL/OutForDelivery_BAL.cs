@@ -15,21 +15,15 @@ namespace mCourier_BAL
             return s == "1" || s == "true" || s == "y" || s == "yes";
         }
 
-        static DateTime? Day(string s)
-        {
-            return string.IsNullOrWhiteSpace(s) ? (DateTime?)null : Convert.ToDateTime(s).Date;
-        }
-
         // Run sheets of a branch by date, updated or not, delivery boy and DRS number; 0 or "" means all.
         public List<USP_SEL_OutForDelivery_Result> SEL_OutforDelivry(int branchId, string fromDate, string toDate, string isDrsUpdate, int p5, string drsNo, int p7, int dbId)
         {
-            DateTime? to = Day(toDate);
             return DB.Query<USP_SEL_OutForDelivery_Result>(@"SELECT m.ODID, m.BranchId, b.BranchName, m.ODDate, m.DBId, d.DBName, m.AreaId, a.AreaName,
                 m.DRSNo, m.PrintDRSNo, m.Remarks, m.IsDRSUpdate FROM OutForDeliveryMaster m LEFT JOIN BranchMaster b ON b.BranchId = m.BranchId
                 LEFT JOIN DeliveryBoyMaster d ON d.DBId = m.DBId LEFT JOIN AreaMaster a ON a.AreaId = m.AreaId
                 WHERE (@branchId = 0 OR m.BranchId = @branchId) AND (CAST(@from AS timestamp) IS NULL OR m.ODDate >= @from) AND (CAST(@to AS timestamp) IS NULL OR m.ODDate < @to)
                 AND (CAST(@upd AS boolean) IS NULL OR m.IsDRSUpdate = @upd) AND (@drsNo = '' OR m.DRSNo = @drsNo) AND (@dbId = 0 OR m.DBId = @dbId) ORDER BY m.ODID DESC",
-                new { branchId, from = Day(fromDate), to = to.HasValue ? to.Value.AddDays(1) : to, upd = Flag(isDrsUpdate), drsNo = drsNo ?? "", dbId });
+                new { branchId, from = fromDate.ToDay(), to = toDate.ToDay()?.AddDays(1), upd = Flag(isDrsUpdate), drsNo = drsNo ?? "", dbId });
         }
 
         public List<selRunsheetFiles_Result> selRunsheetFiles(int odId)
