@@ -76,6 +76,17 @@ namespace mCourier.Tests
         }
 
         [Fact]
+        public void CNotesFindTheirBookingInAnyLetterCase()
+        {
+            WithPin("D100001", "2", "DOX", "118", "1.2", "1", "", "M300002");
+            Assert.Equal("Duplicate C.Note Booking.", WithPin("d100001", "2", "DOX", "118", "1.2"));
+            Assert.Equal("Duplicate PCS C.Note Booking.", WithPin("D100002", "2", "DOX", "118", "1.2", "1", "", "m300002"));
+            Assert.Equal("Duplicate C.Note Booking.", Json(Svc.selProduct("d100001"))["Error"]);
+            Assert.Equal("Mumbai", Json(Svc.selBookingByCNote("d100001", "1"))["BookingData"][0]["CityName"]);
+            Assert.Equal("One Hundred Eighteen Rupees Only", Json(Svc.selBookingReceipt("d100001"))["RsToWord"]);
+        }
+
+        [Fact]
         public void BookingWithPincodeStoresAddressesAmountsAndPincode()
         {
             Assert.Equal("Booking save successfully.", WithPin("D100001", "2", "DOX", "118", "1.2", "1", "Booking", "M300002"));

@@ -62,11 +62,14 @@ INSERT INTO OGMOutwardDetails (OGMOutwardMId, PId, Prefix, FullCNoteNo, CNoteNo,
             Assert.Equal("1", Json(Svc.InsertUpdateOGMInwardMaster("1", "BOMP0001", "2024-05-12", "1", "late", "2"))["OGMIMID"]);
             Assert.Equal("true", Json(Svc.InsertUpdateOGMInwardDetails("0", "1", "2", "", "200001", "", "", "", "1", "1", "", "2"))["RetVal"]);
             Assert.Equal("true", Json(Svc.InsertUpdateOGMInwardDetails("0", "1", "2", "", "200002", "", "0", "300", "1", "2", "", "2"))["RetVal"]);
+            Assert.True((bool)Json(Svc.GetOGMOutwardDetailByCNote("P200001"))["OGMCNotes"][0]["IsReceived"]);
+            Assert.True((bool)Json(Svc.OgmOutwardPrint("1"))["OGMCNotes"][0]["IsReceived"]);
             var row = Json(Svc.SelOGMInwardDetails("1", "0"))["OGMIn"][0];
             Assert.Equal("P200001|P|0|50|Pune|late", string.Join("|", new[] { "FullCNoteNo", "Prefix", "WtKgs", "WtGms", "CityName" }.Select(f => (string)row[f])) + "|" + Json(Svc.SelOGMInward("1", "0", "", "", "0", "", "", "", "", ""))["OGMIN"][0]["Remarks"]);
             Assert.Equal("false", Json(Svc.InsertUpdateOGMInwardDetails("0", "1", "2", "", "P200001", "", "1", "0", "1", "1", "", "2"))["RetVal"]);
             Assert.Equal("false", Json(Svc.InsertUpdateOGMInwardDetails("0", "9", "2", "", "P200003", "", "1", "0", "1", "1", "", "2"))["RetVal"]);
             Assert.Equal("1", Json(Svc.DeleteOGMInwardDetails("1"))["Status"]);
+            Assert.False((bool)Json(Svc.GetOGMOutwardDetailByCNote("P200001"))["OGMCNotes"][0]["IsReceived"]);
             Assert.Equal(new[] { "P200002" }, CNotes(Svc.SelOGMInwardDetails("0", "0"), "OGMIn", "FullCNoteNo"));
         }
 

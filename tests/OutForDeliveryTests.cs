@@ -65,6 +65,22 @@ INSERT INTO OGMInwardDetails (OGMInwardMId, PId, Prefix, FullCNoteNo, CNoteNo) V
         }
 
         [Fact]
+        public void LowerCasePieceAndSpecialInCNotesAnswerTheirBooking()
+        {
+            Db.Exec(@"INSERT INTO BookingMaster (BookingDate, ProductId, Prefix, FullCNoteNo, CNoteNo, BranchId, TypeId, ConsigneeName, Destination)
+ VALUES (now(), 3, 'M', 'M300001', '300001', 2, 'CASH', 'Kiran', 1); INSERT INTO BookingDetails (BookingId, PCNote, WtKg, WtGrm) VALUES (4, 'M300002', 1, 0);
+INSERT INTO OGMOutwardDetails (OGMOutwardMId, PId, Prefix, FullCNoteNo, CNoteNo, WtKgs, WtGms, Pcs) VALUES (1, 3, 'M', 'M300002', '300002', 1, 0, 1);
+INSERT INTO OGMInwardDetails (OGMInwardMId, PId, Prefix, FullCNoteNo, CNoteNo) VALUES (1, 3, 'M', 'M300002', '300002');");
+            Func<string, string> check = c => Svc.ValidateOFDCNote(c, "Pune Hub", "", "1", "1", "punehub", "2");
+            Assert.Equal(check("P200001"), check("p200001"));
+            Assert.Equal("Kiran", (string)Json(check("M300002"))["RecName"]);
+            Svc.InsertUpdateParcelInDetail("200003", Today, "2", "", "2", "1", "0", "1", "1", "1", "2");
+            Assert.Equal("1", (string)Json(check("P200003"))["Status"]);
+            Drs("P200003");
+            Assert.Single(Json(Svc.selPendingOutForDelivery("1", "p200003"))["OFD"]);
+        }
+
+        [Fact]
         public void RefusedCNotesAnswerTheirErrorAndAreLogged()
         {
             Func<string, string> check = c => Error(Svc.ValidateOFDCNote(c, "Pune Hub", "D1", "1", "1", "punehub", "2"));

@@ -9,7 +9,7 @@ namespace mCourier_BAL
         public List<USP_GET_BookingByCNote_Result> getBookingByCNoteNo(string fullCNoteNo)
         {
             return DB.Query<USP_GET_BookingByCNote_Result>(@"SELECT b.*, b.TypeId AS BookingTypeId, c.CityName FROM BookingMaster b
-                LEFT JOIN CityMaster c ON c.CityId = b.Destination WHERE b.FullCNoteNo = @fullCNoteNo", new { fullCNoteNo });
+                LEFT JOIN CityMaster c ON c.CityId = b.Destination WHERE upper(b.FullCNoteNo) = upper(@fullCNoteNo)", new { fullCNoteNo });
         }
 
         // The booking of a C.Note (its own or one of its piece C.Notes), one row per piece row.
@@ -17,7 +17,7 @@ namespace mCourier_BAL
         {
             return DB.Query<USP_GET_BookingByCNoteWithDetail_Result>(@"SELECT b.*, b.TypeId AS BookingTypeId, c.CityName, d.BDId, d.PCNote, d.WtKg, d.WtGrm, d.ChWt
                 FROM BookingMaster b LEFT JOIN CityMaster c ON c.CityId = b.Destination LEFT JOIN BookingDetails d ON d.BookingId = b.BookingId
-                WHERE b.FullCNoteNo = @cNote OR b.BookingId IN (SELECT BookingId FROM BookingDetails WHERE PCNote = @cNote) ORDER BY d.BDId", new { cNote });
+                WHERE upper(b.FullCNoteNo) = upper(@cNote) OR b.BookingId IN (SELECT BookingId FROM BookingDetails WHERE upper(PCNote) = upper(@cNote)) ORDER BY d.BDId", new { cNote });
         }
 
         public List<selBookingMasterByRefNo_Result> selBookingMasterByRefNo(string refNo)
@@ -27,13 +27,13 @@ namespace mCourier_BAL
 
         public List<USP_SEL_BookingDetailsByCNote_Result> selBookingDetailsByCNote(string pcsCNote)
         {
-            return DB.Query<USP_SEL_BookingDetailsByCNote_Result>("SELECT * FROM BookingDetails WHERE PCNote = @pcsCNote", new { pcsCNote });
+            return DB.Query<USP_SEL_BookingDetailsByCNote_Result>("SELECT * FROM BookingDetails WHERE upper(PCNote) = upper(@pcsCNote)", new { pcsCNote });
         }
 
         public List<USP_SEL_BookingDetailsByCNote_MultiPcs_Result> selBookingDetailsByCNoteMultiPcs(string fullCNoteNo)
         {
             return DB.Query<USP_SEL_BookingDetailsByCNote_MultiPcs_Result>(@"SELECT d.BDId, d.BookingId, d.PCNote, d.WtKg, d.WtGrm, d.ChWt, b.BranchId, b.Destination,
-                b.FullCNoteNo, b.TypeId AS BookingTypeId FROM BookingDetails d JOIN BookingMaster b ON b.BookingId = d.BookingId WHERE d.PCNote = @fullCNoteNo", new { fullCNoteNo });
+                b.FullCNoteNo, b.TypeId AS BookingTypeId FROM BookingDetails d JOIN BookingMaster b ON b.BookingId = d.BookingId WHERE upper(d.PCNote) = upper(@fullCNoteNo)", new { fullCNoteNo });
         }
 
         public List<USP_SEL_Booking_Details_Result> selBookingDetails(int bdId, int bookingId)
@@ -120,7 +120,7 @@ namespace mCourier_BAL
         // A document C.Note (its digits) must have been booked.
         public bool ValidateDocBookingCompulsory(string cNoteNo)
         {
-            return DB.Scalar<bool>(@"SELECT EXISTS (SELECT 1 FROM BookingMaster WHERE CNoteNo = @cNoteNo)
+            return DB.Scalar<bool>(@"SELECT EXISTS (SELECT 1 FROM BookingMaster WHERE upper(CNoteNo) = upper(@cNoteNo))
                 OR EXISTS (SELECT 1 FROM BookingDetails WHERE regexp_replace(PCNote, '\D', '', 'g') = @cNoteNo)", new { cNoteNo });
         }
 

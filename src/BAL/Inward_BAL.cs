@@ -21,10 +21,10 @@ namespace mCourier_BAL
                 COALESCE(o.OutwardModeId, '') AS OutwardModeId, COALESCE(f.BranchName, '') AS OriginName, COALESCE(t.BranchName, '') AS DestinationName, COALESCE(d.BagNo, '') AS BagNo
                 FROM OGMOutwardDetails d JOIN OGMOutwardMaster o ON o.OGMOutwardMId = d.OGMOutwardMId
                 LEFT JOIN ProductMaster p ON p.ProductID = d.PId LEFT JOIN BranchMaster f ON f.BranchId = o.BranchId LEFT JOIN BranchMaster t ON t.BranchId = o.ForwardedTo
-                WHERE (@branchId = 0 OR o.ForwardedTo = @branchId) AND (@ogmNo = '' OR o.OGMNo = @ogmNo) AND (@cNoteNo = '' OR @cNoteNo IN (d.CNoteNo, d.FullCNoteNo))
+                WHERE (@branchId = 0 OR o.ForwardedTo = @branchId) AND (@ogmNo = '' OR o.OGMNo = @ogmNo) AND (@cNoteNo = '' OR upper(@cNoteNo) IN (upper(d.CNoteNo), upper(d.FullCNoteNo)))
                 AND (@outwardType = '' OR o.OutwardTypeId = @outwardType)
                 AND EXISTS (SELECT 1 FROM OGMInwardDetails i JOIN OGMInwardMaster m ON m.OGMInwardMId = i.OGMInwardMId
-                    WHERE m.ReceivedBy = o.ForwardedTo AND i.CNoteNo = d.CNoteNo) = @isReceived
+                    WHERE m.ReceivedBy = o.ForwardedTo AND upper(i.CNoteNo) = upper(d.CNoteNo)) = @isReceived
                 ORDER BY o.OutwardDate DESC, o.OGMOutwardMId DESC, d.OGMOutwardDId",
                 new { ogmNo = ogmNo ?? "", cNoteNo = cNoteNo ?? "", branchId, outwardType = outwardType ?? "", isReceived });
         }
@@ -35,14 +35,15 @@ namespace mCourier_BAL
             return DB.Query<USP_SEL_OGMInwardDetailsByCNoteNo_Result>(@"SELECT d.OGMInwardDId, m.ReceivedBy, (ROW_NUMBER() OVER (ORDER BY d.OGMInwardDId DESC))::int AS Ord,
                 d.FullCNoteNo, d.WtKgs AS WeightKgs, d.WtGms AS WeightGms, d.Pcs AS NoOfPcs, d.DestinationCityId AS DestinationId
                 FROM OGMInwardDetails d JOIN OGMInwardMaster m ON m.OGMInwardMId = d.OGMInwardMId
-                WHERE d.CNoteNo = @cNoteNo OR d.FullCNoteNo = @cNoteNo ORDER BY Ord", new { cNoteNo });
+                WHERE upper(@cNoteNo) IN (upper(d.CNoteNo), upper(d.FullCNoteNo)) ORDER BY Ord", new { cNoteNo });
         }
 
-        // The C.Note taken in by an OGM inward at the branch.
+        // The C.Note taken in at the branch by an OGM inward or by special parcel in (ids 0).
         public List<CHK_OGMInward_Result> CHK_OGMInward(int branchId, string cNoteNo)
         {
             return DB.Query<CHK_OGMInward_Result>(@"SELECT d.OGMInwardDId, d.OGMInwardMId, d.FullCNoteNo FROM OGMInwardDetails d
-                JOIN OGMInwardMaster m ON m.OGMInwardMId = d.OGMInwardMId WHERE m.ReceivedBy = @branchId AND (d.CNoteNo = @cNoteNo OR d.FullCNoteNo = @cNoteNo)", new { branchId, cNoteNo });
+                JOIN OGMInwardMaster m ON m.OGMInwardMId = d.OGMInwardMId WHERE m.ReceivedBy = @branchId AND upper(@cNoteNo) IN (upper(d.CNoteNo), upper(d.FullCNoteNo))
+                UNION ALL SELECT 0, 0, FullCNoteNo FROM ParcelInDetail WHERE BranchId = @branchId AND upper(@cNoteNo) IN (upper(CNoteNo), upper(FullCNoteNo))", new { branchId, cNoteNo });
         }
 
         public void DeleteOGMInwardDetails(int ogmidId)
@@ -97,7 +98,7 @@ namespace mCourier_BAL
         public bool InsertUpdateOGMInwardDetails(int ogmidId, int ogmimId, int pId, string prefix, string fullCNoteNo, string cNoteNo, int wtKgs, int wtGms, int pcs, int destinationCityId, string remarks, int userId)
         {
             var row = new { ogmidId, ogmimId, pId, prefix, fullCNoteNo, cNoteNo, wtKgs, wtGms, pcs, destinationCityId, remarks, userId };
-            const string NotTwice = "NOT EXISTS (SELECT 1 FROM OGMInwardDetails x WHERE x.OGMInwardMId = @ogmimId AND x.CNoteNo = @cNoteNo AND x.OGMInwardDId <> @ogmidId)";
+            const string NotTwice = "NOT EXISTS (SELECT 1 FROM OGMInwardDetails x WHERE x.OGMInwardMId = @ogmimId AND upper(x.CNoteNo) = upper(@cNoteNo) AND x.OGMInwardDId <> @ogmidId)";
             if (ogmidId == 0)
             {
                 return DB.Execute(@"INSERT INTO OGMInwardDetails (OGMInwardMId, PId, Prefix, FullCNoteNo, CNoteNo, WtKgs, WtGms, Pcs, DestinationCityId, Remarks, CreatedBy)
@@ -116,7 +117,7 @@ namespace mCourier_BAL
         public List<USP_CHK_BagForwardByCNoteNo_Result> checkBagForwardByCNoteNO(int branchId, string cNoteNo)
         {
             return DB.Query<USP_CHK_BagForwardByCNoteNo_Result>(@"SELECT BagForwardId, BranchId, ForwardTo, BagNo, CNoteNo, ForwardDate FROM OGMBagForward
-                WHERE CNoteNo = @cNoteNo AND (@branchId = 0 OR ForwardTo = @branchId) ORDER BY BagForwardId DESC", new { branchId, cNoteNo });
+                WHERE upper(CNoteNo) = upper(@cNoteNo) AND (@branchId = 0 OR ForwardTo = @branchId) ORDER BY BagForwardId DESC", new { branchId, cNoteNo });
         }
     }
 
@@ -126,7 +127,7 @@ namespace mCourier_BAL
         public List<checkBagInwardByCNoteNo_Result> checkBagInwardByCNoteNo(string cNoteNo, int branchId)
         {
             return DB.Query<checkBagInwardByCNoteNo_Result>(@"SELECT BagInwardId, BranchId, BagNo, CNoteNo, InwardDate FROM BagInward
-                WHERE CNoteNo = @cNoteNo AND (@branchId = 0 OR BranchId = @branchId) ORDER BY BagInwardId DESC", new { cNoteNo, branchId });
+                WHERE upper(CNoteNo) = upper(@cNoteNo) AND (@branchId = 0 OR BranchId = @branchId) ORDER BY BagInwardId DESC", new { cNoteNo, branchId });
         }
     }
 
@@ -141,7 +142,7 @@ namespace mCourier_BAL
                 LEFT JOIN BranchMaster o ON o.BranchId = s.OriginId LEFT JOIN CityMaster c ON c.CityId = s.DestinationId
                 WHERE (@pidId = 0 OR s.PIDId = @pidId) AND (@branchId = 0 OR s.BranchId = @branchId) AND (@originBranchId = 0 OR s.OriginId = @originBranchId)
                 AND s.InwardDate::date BETWEEN COALESCE(NULLIF(@fromDate, '')::date, '-infinity') AND COALESCE(NULLIF(@toDate, '')::date, 'infinity')
-                AND (@cNoteNo = '' OR @cNoteNo IN (s.FullCNoteNo, s.CNoteNo)) ORDER BY s.InwardDate DESC, s.PIDId DESC",
+                AND (@cNoteNo = '' OR upper(@cNoteNo) IN (upper(s.FullCNoteNo), upper(s.CNoteNo))) ORDER BY s.InwardDate DESC, s.PIDId DESC",
                 new { pidId, branchId, originBranchId, fromDate, toDate, cNoteNo = cNoteNo ?? "" });
         }
 

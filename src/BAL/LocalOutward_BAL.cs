@@ -94,7 +94,7 @@ namespace mCourier_BAL
         {
             return DB.Query<USP_SEL_LocalOutwardByCNoteNO_Result>(@"SELECT m.LOMId, m.BranchId, m.ManifestNo, d.FullCNoteNo, COALESCE(d.MasterCNoteNo, '') AS MasterCNoteNo,
                 d.WtKgs AS WeightKgs, d.WtGms AS WeightGms, d.Pcs AS NoOfPcs FROM LocalOutwardDetails d JOIN LocalOutwardMaster m ON m.LOMId = d.LOMId
-                WHERE m.ForwardTo = @branchId AND (d.FullCNoteNo = @cNoteNo OR d.AWBNo = @cNoteNo) ORDER BY d.LODId DESC", new { branchId, cNoteNo });
+                WHERE m.ForwardTo = @branchId AND upper(@cNoteNo) IN (upper(d.FullCNoteNo), upper(d.AWBNo)) ORDER BY d.LODId DESC", new { branchId, cNoteNo });
         }
     }
 }

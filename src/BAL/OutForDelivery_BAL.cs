@@ -110,16 +110,17 @@ namespace mCourier_BAL
             return DB.Query<USP_SEL_Pending_OutForDeliveryDetail_Result>(@"SELECT d.ODDId, d.ODID, m.DRSNo, m.ODDate, m.DBId, b.DBName, d.PId, d.FullCNoteNo,
                 d.MasterCNoteNo, d.WtKgs, d.WtGms, d.Pcs, d.RecName, d.OTPMobileNo FROM OutForDeliveryDetails d JOIN OutForDeliveryMaster m ON m.ODID = d.ODID
                 LEFT JOIN DeliveryBoyMaster b ON b.DBId = m.DBId WHERE m.BranchId = @branchId AND d.DelStatus IS NULL
-                AND (@cNoteNo = '' OR d.FullCNoteNo = @cNoteNo OR d.CNoteNo = @cNoteNo) ORDER BY d.ODDId", new { branchId, cNoteNo = cNoteNo ?? "" });
+                AND (@cNoteNo = '' OR upper(@cNoteNo) IN (upper(d.FullCNoteNo), upper(d.CNoteNo))) ORDER BY d.ODDId", new { branchId, cNoteNo = cNoteNo ?? "" });
         }
 
-        // A C.Note as it reached the branch: its latest OGM outward row, with its booking.
+        // A C.Note as it reached the branch: its latest OGM outward row, with its booking (its own or the one holding it as a piece).
         public List<USP_SEL_CNoteForOutForDelivery_Result> selCNoteForOutForDelivery(string cNoteNo)
         {
             return DB.Query<USP_SEL_CNoteForOutForDelivery_Result>(@"SELECT COALESCE(b.BookingId, 0) AS BookingId, m.BranchId AS OriginId, COALESCE(d.Destination, b.Destination) AS Destination,
                 d.FullCNoteNo, COALESCE(b.ConsigneeName, '') AS ReceiverName, m.OutwardTypeId, d.Pcs AS NoOfPcs, d.WtKgs AS WtKg, d.WtGms AS WtGrm
-                FROM OGMOutwardDetails d JOIN OGMOutwardMaster m ON m.OGMOutwardMId = d.OGMOutwardMId LEFT JOIN BookingMaster b ON b.FullCNoteNo = d.FullCNoteNo
-                WHERE d.FullCNoteNo = @cNoteNo OR d.CNoteNo = @cNoteNo ORDER BY d.OGMOutwardDId DESC", new { cNoteNo });
+                FROM OGMOutwardDetails d JOIN OGMOutwardMaster m ON m.OGMOutwardMId = d.OGMOutwardMId LEFT JOIN BookingMaster b ON upper(b.FullCNoteNo) = upper(d.FullCNoteNo)
+                OR b.BookingId IN (SELECT BookingId FROM BookingDetails WHERE upper(PCNote) = upper(d.FullCNoteNo))
+                WHERE upper(@cNoteNo) IN (upper(d.FullCNoteNo), upper(d.CNoteNo)) ORDER BY d.OGMOutwardDId DESC", new { cNoteNo });
         }
     }
 }

@@ -9,7 +9,8 @@ namespace mCourier_BAL
     {
         const string PrintColumns = @"m.OGMOutwardMId, m.OGMNo, m.OutwardDate, m.OutwardTypeId, m.OutwardModeId, m.OTC, m.IsConfirm,
             m.BranchId, b.BranchName, m.ForwardedTo, f.BranchName AS ForwardedToName, d.OGMOutwardDId, d.PId, p.ProductName, d.FullCNoteNo,
-            d.BagNo, d.WtKgs, d.WtGms, d.Pcs, d.Destination, c.CityName AS DestinationName, d.IsReceived
+            d.BagNo, d.WtKgs, d.WtGms, d.Pcs, d.Destination, c.CityName AS DestinationName, (d.IsReceived OR EXISTS (SELECT 1 FROM OGMInwardDetails i
+            JOIN OGMInwardMaster r ON r.OGMInwardMId = i.OGMInwardMId WHERE r.ReceivedBy = m.ForwardedTo AND upper(i.CNoteNo) = upper(d.CNoteNo))) AS IsReceived
             FROM OGMOutwardDetails d JOIN OGMOutwardMaster m ON m.OGMOutwardMId = d.OGMOutwardMId
             LEFT JOIN BranchMaster b ON b.BranchId = m.BranchId LEFT JOIN BranchMaster f ON f.BranchId = m.ForwardedTo
             LEFT JOIN ProductMaster p ON p.ProductID = d.PId LEFT JOIN CityMaster c ON c.CityId = d.Destination";
@@ -61,7 +62,7 @@ namespace mCourier_BAL
         public List<USP_CHK_OGMOutwardDetails_Result> checkOGMOutwardDetails(string fullCNoteNo)
         {
             return DB.Query<USP_CHK_OGMOutwardDetails_Result>("SELECT " + PrintColumns +
-                " WHERE upper(d.FullCNoteNo) = upper(@fullCNoteNo) OR d.CNoteNo = @fullCNoteNo ORDER BY d.OGMOutwardDId DESC", new { fullCNoteNo });
+                " WHERE upper(d.FullCNoteNo) = upper(@fullCNoteNo) OR upper(d.CNoteNo) = upper(@fullCNoteNo) ORDER BY d.OGMOutwardDId DESC", new { fullCNoteNo });
         }
 
         public void DelOgmOutwardCNote(long ogmdId, long ogmId)
