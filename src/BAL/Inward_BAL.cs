@@ -23,8 +23,7 @@ namespace mCourier_BAL
                 LEFT JOIN ProductMaster p ON p.ProductID = d.PId LEFT JOIN BranchMaster f ON f.BranchId = o.BranchId LEFT JOIN BranchMaster t ON t.BranchId = o.ForwardedTo
                 WHERE (@branchId = 0 OR o.ForwardedTo = @branchId) AND (@ogmNo = '' OR o.OGMNo = @ogmNo) AND (@cNoteNo = '' OR upper(@cNoteNo) IN (upper(d.CNoteNo), upper(d.FullCNoteNo)))
                 AND (@outwardType = '' OR o.OutwardTypeId = @outwardType)
-                AND EXISTS (SELECT 1 FROM OGMInwardDetails i JOIN OGMInwardMaster m ON m.OGMInwardMId = i.OGMInwardMId
-                    WHERE m.ReceivedBy = o.ForwardedTo AND upper(i.CNoteNo) = upper(d.CNoteNo)) = @isReceived
+                AND " + Outward_BAL.Received("o") + @" = @isReceived
                 ORDER BY o.OutwardDate DESC, o.OGMOutwardMId DESC, d.OGMOutwardDId",
                 new { ogmNo = ogmNo ?? "", cNoteNo = cNoteNo ?? "", branchId, outwardType = outwardType ?? "", isReceived });
         }

@@ -7,10 +7,13 @@ namespace mCourier_BAL
     // OGM outward: manifests from a branch to the branch it forwards to.
     public partial class Outward_BAL
     {
-        const string PrintColumns = @"m.OGMOutwardMId, m.OGMNo, m.OutwardDate, m.OutwardTypeId, m.OutwardModeId, m.OTC, m.IsConfirm,
+        // An OGM outward row (d) taken in by an OGM inward at the branch its manifest (alias outwardMaster) was forwarded to.
+        internal static string Received(string outwardMaster) => @"EXISTS (SELECT 1 FROM OGMInwardDetails i JOIN OGMInwardMaster r
+            ON r.OGMInwardMId = i.OGMInwardMId WHERE r.ReceivedBy = " + outwardMaster + ".ForwardedTo AND upper(i.CNoteNo) = upper(d.CNoteNo))";
+
+        static readonly string PrintColumns = @"m.OGMOutwardMId, m.OGMNo, m.OutwardDate, m.OutwardTypeId, m.OutwardModeId, m.OTC, m.IsConfirm,
             m.BranchId, b.BranchName, m.ForwardedTo, f.BranchName AS ForwardedToName, d.OGMOutwardDId, d.PId, p.ProductName, d.FullCNoteNo,
-            d.BagNo, d.WtKgs, d.WtGms, d.Pcs, d.Destination, c.CityName AS DestinationName, (d.IsReceived OR EXISTS (SELECT 1 FROM OGMInwardDetails i
-            JOIN OGMInwardMaster r ON r.OGMInwardMId = i.OGMInwardMId WHERE r.ReceivedBy = m.ForwardedTo AND upper(i.CNoteNo) = upper(d.CNoteNo))) AS IsReceived
+            d.BagNo, d.WtKgs, d.WtGms, d.Pcs, d.Destination, c.CityName AS DestinationName, (d.IsReceived OR " + Received("m") + @") AS IsReceived
             FROM OGMOutwardDetails d JOIN OGMOutwardMaster m ON m.OGMOutwardMId = d.OGMOutwardMId
             LEFT JOIN BranchMaster b ON b.BranchId = m.BranchId LEFT JOIN BranchMaster f ON f.BranchId = m.ForwardedTo
             LEFT JOIN ProductMaster p ON p.ProductID = d.PId LEFT JOIN CityMaster c ON c.CityId = d.Destination";
