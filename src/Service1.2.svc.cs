@@ -164,7 +164,7 @@ namespace mCourier_WCF
                 switch (d.DestinationType)
                 {
                     case "CITY":
-                        return d.DestId == int.Parse(destination);
+                        return destination.Length > 0 && d.DestId == int.Parse(destination);
                     default:
                         return false;
                 }
@@ -282,7 +282,7 @@ namespace mCourier_WCF
                 }
             }
 
-            if (_objBookBal.InsertUpdateBooking(-1, "", DateTime.Now, int.Parse(productId.ToString()), prefix, prefix.ToUpper() + fullCNoteNO.ToNumber(), (cNoteNo.ToNumber()), int.Parse(clientId.ToString()), (int.Parse(SBBranchId) > 0 ? int.Parse(SBBranchId) : int.Parse(branchId)), bookingMode, typeId, bookingImage, "NO", "", consignorName, consignorAddress, consignorMobile, "", consigneeName, consigneeAddress, consigneeMobile, (destination.Length > 0 ? int.Parse(destination.ToString()) : 0), (wtKgs.Length > 0 ? int.Parse(wtKgs.ToString()) : 0), (wtGrm.Length > 0 ? int.Parse(wtGrm.ToString()) : 0), (pcs.Length > 0 ? int.Parse(pcs.ToString()) : 1), false, "", 0, "", _orgAmt, 0, _orgigst, _orgNet, remarks, int.Parse(userId), int.Parse(stateId), "", int.Parse(chWt.Split('.')[0].ToString()), int.Parse(chWt.Split('.')[1].ToString()), "Booking APK", refNo, 18M, (int.Parse(SBBranchId) > 0 ? int.Parse(branchId) : 0), 0, int.Parse(areaId.ToString()), pincode, 0, ""))
+            if (_objBookBal.InsertUpdateBooking(-1, "", DateTime.Now, int.Parse(productId.ToString()), prefix, prefix.ToUpper() + fullCNoteNO.ToNumber(), (cNoteNo.ToNumber()), int.Parse(clientId.ToString()), (int.Parse(SBBranchId) > 0 ? int.Parse(SBBranchId) : int.Parse(branchId)), bookingMode, typeId, bookingImage, "NO", "", consignorName, consignorAddress, consignorMobile, "", consigneeName, consigneeAddress, consigneeMobile, (destination.Length > 0 ? int.Parse(destination.ToString()) : 0), (wtKgs.Length > 0 ? int.Parse(wtKgs.ToString()) : 0), (wtGrm.Length > 0 ? int.Parse(wtGrm.ToString()) : 0), (pcs.Length > 0 ? int.Parse(pcs.ToString()) : 1), false, "", 0, "", _orgAmt, 0, _orgigst, _orgNet, remarks, int.Parse(userId), int.Parse(stateId), "", int.Parse(chWt.Split('.')[0].ToString()), int.Parse(chWt.Split('.')[1].PadRight(3, '0').Substring(0, 3)), "Booking APK", refNo, 18M, (int.Parse(SBBranchId) > 0 ? int.Parse(branchId) : 0), 0, int.Parse(areaId.ToString()), pincode, 0, ""))
             {
                 var d = _objBookBal.getBookingByCNoteNo(prefix.ToUpper() + cNoteNo.ToNumber());
                 if (d.Count > 0)

@@ -23,10 +23,10 @@ namespace mCourier_WCF
 
             if (limId == "0")
             {
-                List<USP_SEL_MAX_LocalInwardNo_Result> lstLIMNo = objInward.selMaxLocalInwardMaster("2526" + DateTime.Now.ToString("MM") + "%");
+                List<USP_SEL_MAX_LocalInwardNo_Result> lstLIMNo = objInward.selMaxLocalInwardMaster(DateTime.Now.ToFinancialYear() + DateTime.Now.ToString("MM") + "%");
                 if (lstLIMNo.Count == 0)
                 {
-                    inwardNo = "2526" + DateTime.Now.ToString("MM") + "00001";
+                    inwardNo = DateTime.Now.ToFinancialYear() + DateTime.Now.ToString("MM") + "00001";
                 }
                 else
                 {

@@ -58,7 +58,7 @@ namespace mCourier_WCF
             if (bookingImage.ToLower() != "cash" && isCopyLoad == true)
                 return "{\"Status\":\"0\",\"Error\":\"Invalid booking mode.\"}";
 
-            List<USP_SEL_CashQuotation_Result> dt = dtOrginal.Where(d => d.DestinationType == "CITY" && d.DestId == int.Parse(destination)).ToList();
+            List<USP_SEL_CashQuotation_Result> dt = dtOrginal.Where(d => d.DestinationType == "CITY" && destination.Length > 0 && d.DestId == int.Parse(destination)).ToList();
             if (bookingImage.ToLower() == "cash")
             {
                 if (dt.Count == 0)
@@ -145,6 +145,8 @@ namespace mCourier_WCF
             #endregion
 
             List<USP_GET_BookingByCNote_Result> dtBooking = objBooking.getBookingByCNoteNo(fullCNoteNO);
+            if (dtBooking.Count == 0)
+                return "{\"Status\":\"0\",\"Error\":\"Booking not saved.\"}";
 
             if (objBooking.InsertUpdateBooking(int.Parse(bookingId), "", dtBooking[0].BookingDate.Value, int.Parse(productId), prefix
                 , prefix.ToUpper() + fullCNoteNO.ToNumber(), cNoteNo.ToNumber(), dtBooking[0].ClientID.Value, dtBooking[0].BranchId.Value
@@ -156,7 +158,7 @@ namespace mCourier_WCF
                 , 0, ""
                 , _bookingAmount, 0, _gstAmount, _netAmount, remarks
                 , int.Parse(userId), int.Parse(stateId), ""
-                , int.Parse(chWt.Split('.')[0].ToString()), int.Parse(chWt.Split('.')[1].ToString()), "Booking APK", refNo, 18, dtBooking[0].SBBranchId.Value
+                , int.Parse(chWt.Split('.')[0].ToString()), int.Parse(chWt.Split('.')[1].PadRight(3, '0').Substring(0, 3)), "Booking APK", refNo, 18, dtBooking[0].SBBranchId.Value
                 , 0, int.Parse(areaId), pincode, 0, ""))
                 {
                     List<USP_GET_BookingByCNote_Result> dts = objBooking.getBookingByCNoteNo(prefix.ToUpper() + cNoteNo.ToNumber());
@@ -187,7 +189,7 @@ namespace mCourier_WCF
         }
         public string selBookingMaster(string bookingId, string branchId, string productId, string fromDate, string toDate, string clientId, string typeId, string userId, string roleId, string loginBranchId)
         {
-            if (roleId != "7")
+            if (roleId != "7" && roleId != "8")
                 userId = loginBranchId;
 
             Booking_BAL objBooking = new Booking_BAL();
@@ -253,7 +255,10 @@ namespace mCourier_WCF
 
         public string selMaxOutForDelivery(string prefix)
         {
-            prefix = "2526" + DateTime.Now.Month.ToString("00") + "%";
+            if (prefix.Length == 0)
+            {
+                prefix = DateTime.Now.ToFinancialYear() + DateTime.Now.Month.ToString("00") + "%";
+            }
             List<USP_SEL_MAX_OutForDeliveryNo_Result> dt = new OutForDelivery_BAL().selMaxOutForDelivery(prefix);
             string docNo = "";
             if (dt.Count > 0)
@@ -261,18 +266,18 @@ namespace mCourier_WCF
 
                 if (dt[0].MaxDRSNo.ToString().Length == 0)
                 {
-                    docNo = "2526" + DateTime.Now.Month.ToString("00") + "00001";
+                    docNo = DateTime.Now.ToFinancialYear() + DateTime.Now.Month.ToString("00") + "00001";
                 }
                 else
                 {
                     docNo = (long.Parse(dt[0].MaxDRSNo.ToString()) + 1).ToString();
                 }
-                return "{\"Status\":\"1\",\"DRSNo\":\"" + docNo + ".\"}";
+                return "{\"Status\":\"1\",\"DRSNo\":\"" + docNo + "\"}";
             }
             else
             {
-                docNo = "2526" + DateTime.Now.Month.ToString("00") + "00001";
-                return "{\"Status\":\"1\",\"DRSNo\":\"" + docNo + ".\"}";
+                docNo = DateTime.Now.ToFinancialYear() + DateTime.Now.Month.ToString("00") + "00001";
+                return "{\"Status\":\"1\",\"DRSNo\":\"" + docNo + "\"}";
             }
 
         }
@@ -282,20 +287,20 @@ namespace mCourier_WCF
 
             OutForDelivery_BAL objOutFD = new OutForDelivery_BAL();
 
-            string _drsNo = "";
+            string _drsNo = drsNo;
 
             if (odId == "0")
             {
                 if (prefix.Length == 0)
                 {
-                    prefix = "2526" + DateTime.Now.Month.ToString("00") + "%";
+                    prefix = DateTime.Now.ToFinancialYear() + DateTime.Now.Month.ToString("00") + "%";
                 }
                 List<USP_SEL_MAX_OutForDeliveryNo_Result> dt = objOutFD.selMaxOutForDelivery(prefix);
                 if (dt.Count > 0)
                 {
                     if (dt[0].MaxDRSNo.ToString().Length == 0)
                     {
-                        _drsNo = "2526" + DateTime.Now.Month.ToString("00") + "00001";
+                        _drsNo = DateTime.Now.ToFinancialYear() + DateTime.Now.Month.ToString("00") + "00001";
                     }
                     else
                     {
@@ -304,13 +309,13 @@ namespace mCourier_WCF
                 }
                 else
                 {
-                    _drsNo = "2526" + DateTime.Now.Month.ToString("00") + "00001";
+                    _drsNo = DateTime.Now.ToFinancialYear() + DateTime.Now.Month.ToString("00") + "00001";
 
                 }
             }
 
             var _ODid = objOutFD.InsertUpdateOutForDeliveryMaster(int.Parse(odId), int.Parse(branchId), Convert.ToDateTime(odDate), int.Parse(dbId), int.Parse(areaId)
-                                            , _drsNo, _drsNo, "", int.Parse(userID));
+                                            , _drsNo, _drsNo, remarks, int.Parse(userID));
 
             return "{\"Status\":\"1\",\"DRSID\":\"" + _ODid.ToString() + "\"}";
 
@@ -340,7 +345,7 @@ namespace mCourier_WCF
             OutForDelivery_BAL objOutFD = new OutForDelivery_BAL();
 
             List<USP_GET_OutForDeliveryMaster_Result> dtt = objOutFD.GET_OutForDelivery(int.Parse(odId.ToString()), 0, ENMOutForDeliveryGetType.GetOutForDeliveryNotInDRS, "-1");
-            var bal_drDup = dtt.Where(drDup => drDup.FullCNoteNo.ToUpper() == fullCNoteNo && drDup.ODDId != int.Parse(oddId)).ToList();
+            var bal_drDup = dtt.Where(drDup => drDup.FullCNoteNo.ToUpper() == fullCNoteNo.ToUpper() && drDup.ODDId != int.Parse(oddId)).ToList();
             if (bal_drDup.Count > 0)
             {
                 return "{\"Status\":\"0\",\"Error\":\"Duplicate CNote Not Allowed.\"}";
@@ -367,7 +372,7 @@ namespace mCourier_WCF
             }
 
 
-            return "{\"Status\":\"1\",\"DRSDID\":\"" + oddid.ToString() + ".\"}";
+            return "{\"Status\":\"1\",\"DRSDID\":\"" + oddid.ToString() + "\"}";
 
 
         }

@@ -72,7 +72,7 @@ namespace mCourier_WCF
 
                         }
                     }
-                    List<USP_SEL_PND_OGMInwardByOGMOutNo_Result> isCNoteBagged = dtOgm.Where(d => d.PCNote == CNoteNo).ToList();
+                    List<USP_SEL_PND_OGMInwardByOGMOutNo_Result> isCNoteBagged = dtOgm.Where(d => d.PCNote == CNoteNo.ToNumber()).ToList();
                     if (isCNoteBagged.Count > 0)
                     {
                         if (isCNoteBagged[0].ProductName.ToString().ToLower() == "multi")
@@ -106,7 +106,7 @@ namespace mCourier_WCF
 
                     if (msg.Length == 0)
                     {
-                        List<USP_CHK_CNote_Incoming_Result> dt = new CNoteMaster_BAL().CHK_CNoteIncoming("", CNoteNo, CNoteNo, true);
+                        List<USP_CHK_CNote_Incoming_Result> dt = new CNoteMaster_BAL().CHK_CNoteIncoming("", CNoteNo.ToNumber(), CNoteNo.ToNumber(), true);
                         if (dt.Count > 0)
                         {
                             prefix = dt[0].Prefix.ToString();
@@ -155,7 +155,7 @@ namespace mCourier_WCF
 
             //CheckCNote for prefix
             CNoteMaster_BAL objCNoteMaster = new CNoteMaster_BAL();
-            List<USP_CHK_CNote_Incoming_Result> dtCheckCNote = objCNoteMaster.CHK_CNoteIncoming("", CNoteNo, CNoteNo, true);
+            List<USP_CHK_CNote_Incoming_Result> dtCheckCNote = objCNoteMaster.CHK_CNoteIncoming("", CNoteNo.ToNumber(), CNoteNo.ToNumber(), true);
             ProductMaster_BAL objProductMaster = new ProductMaster_BAL();
             List<USP_GET_ProductMaster_Result> dtProduct1 = null;
             if (dtCheckCNote.Count > 0)
@@ -167,6 +167,10 @@ namespace mCourier_WCF
                 {
                     prouctId = dtProduct1[0].ProductID.ToString();
                     PName = dtProduct1[0].ProductName;
+                }
+                else
+                {
+                    return "{\"Status\":\"0\",\"Error\":\"Product Not Found.\"}";
                 }
 
                 if (InwardType.ToLower() == "parcel")
@@ -255,7 +259,7 @@ namespace mCourier_WCF
                     }
                     return "{\"Status\":\"0\",\"Error\":\"CANCELLED Booking can not be Inward  for CNote : " + CNoteNo + "\"}";
                 }
-                wtkgs = (dtbookingMultiPcs[0].ChWt.Value / 1000).ToString("0");
+                wtkgs = Math.Truncate(dtbookingMultiPcs[0].ChWt.Value).ToString("0");
                 wtgms = ((dtbookingMultiPcs[0].ChWt.Value * 1000) % 1000).ToString("0");
                 List<USP_GET_BookingMaster_Result> dtBookingMaster = objBooking.GET_BookingMaster((int)dtbookingMultiPcs[0].BookingId, 0, 0, "", "", 0, "", int.Parse(UserId), "");
                 if (dtBookingMaster.Count > 0)
@@ -345,7 +349,7 @@ namespace mCourier_WCF
                     else
                     {
                         // avoid duplicate booking of same C.Note
-                        List<USP_SEL_BookingDetailsByCNote_Result> dtBook = new Booking_BAL().selBookingDetailsByCNote(dtProductName[0].Prefix + cNoteNo).Where(d => d.BookingId > 0).ToList();
+                        List<USP_SEL_BookingDetailsByCNote_Result> dtBook = new Booking_BAL().selBookingDetailsByCNote(dtProductName[0].Prefix + cNoteNo.ToNumber()).Where(d => d.BookingId > 0).ToList();
                         if (dtBook.Count > 0)
                         {
                             return "{\"Status\":\"0\",\"Error\":\"Duplicate PCS C.Note Booking.\"}";

@@ -87,10 +87,12 @@ namespace mCourier_WCF
                 {
                     Directory.CreateDirectory(path);
                 }
-                StreamWriter sw = new StreamWriter(path + "\\LogFile_" + DateTime.Now.ToString("yyyyMMdd") + ".txt", true);
-                sw.WriteLine(DateTime.Now.ToString() + " : " + Message);
-                sw.Flush();
-                sw.Close();
+                using (StreamWriter sw = new StreamWriter(path + "\\LogFile_" + DateTime.Now.ToString("yyyyMMdd") + ".txt", true))
+                {
+                    sw.WriteLine(DateTime.Now.ToString() + " : " + Message);
+                    sw.Flush();
+                    sw.Close();
+                }
             }
             catch { }
         }

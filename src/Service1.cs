@@ -196,6 +196,10 @@ namespace mCourier_WCF
                         }
                     }
                 }
+                else
+                {
+                    return "{\"Status\":\"0\",\"Error\":\"Product Not Found.\"}";
+                }
                 if (Product[0].ProductName.ToString().ToUpper() != "DOCUMENT" && Product[0].ProductName.ToString().ToUpper() != "ASSOCIATEP")
                 {
                     if (toCityId != int.Parse(cityId))
@@ -268,7 +272,7 @@ namespace mCourier_WCF
                     originId = OutForDelivery[0].OriginId.Value.ToString();
                 }
 
-                return "{\"Status\":\"1\",\"Pcs\":\"" + noOfPcs + "\",\"WtKgs\":\"" + wtKgs + "\",\"WtGms\":\"" + wtGms + "\",\"MCNoteNo\":\"" + scanCN + "\",\"RecName\":\"" + recName + "\",\"PId\":\"" + productId + "\",\"OriginId\":\"" + originId + "\",\"PName\":\"" + prName + "\"}";
+                return "{\"Status\":\"1\",\"Pcs\":\"" + noOfPcs + "\",\"WtKgs\":\"" + wtKgs + "\",\"WtGms\":\"" + wtGms + "\",\"MCNoteNo\":\"" + scanCN + "\",\"RecName\":" + JsonConvert.ToString(recName) + ",\"PId\":\"" + productId + "\",\"OriginId\":\"" + originId + "\",\"PName\":\"" + prName + "\"}";
 
 
             }
@@ -634,7 +638,7 @@ namespace mCourier_WCF
         {
             List<USP_SEL_OutForDelivery_Result> OFDdt;
             OutForDelivery_BAL BALOFD = new OutForDelivery_BAL();
-            OFDdt = BALOFD.SEL_OutforDelivry(int.Parse(branchId), fromDate, toDate, isDrsUpdate, 0, "", 0, int.Parse(dbId));
+            OFDdt = BALOFD.SEL_OutforDelivry(int.Parse(branchId), fromDate, toDate, isDrsUpdate, isScanDone, "", 0, int.Parse(dbId));
 
             if (OFDdt.Count > 0)
             {

@@ -85,7 +85,7 @@ namespace mCourier_WCF
                     }
                 }
                 string strJSON = JsonConvert.SerializeObject(retVal);
-                strJSON = "{\"Status\":\"1\",\"City\":\"" + cityId + "\",\"CityCode\":\"" + cityCode + "\",\"CityName\":\"" + cityName + "\",\"DBId\":\"" + dbId + "\",\"BranchName\":\"" + branchName + "\",\"Users\" : " + strJSON + "}";
+                strJSON = "{\"Status\":\"1\",\"City\":\"" + cityId + "\",\"CityCode\":\"" + cityCode + "\",\"CityName\":" + JsonConvert.ToString(cityName) + ",\"DBId\":\"" + dbId + "\",\"BranchName\":" + JsonConvert.ToString(branchName) + ",\"Users\" : " + strJSON + "}";
                 return strJSON;
             }
             return "{\"Status\":\"0\",\"Error\":\"Invalid Username.\"}";
@@ -94,7 +94,7 @@ namespace mCourier_WCF
         public string selOutforDelivery(string drsNo, string branchId)
         {
             OutForDelivery_BAL OFDBAL = new OutForDelivery_BAL();
-            var retVal = OFDBAL.SEL_OutforDelivry(int.Parse(branchId), "", "", "", 0, drsNo, 0, 0);
+            var retVal = OFDBAL.SEL_OutforDelivry(int.Parse(branchId), "", "", "", "", drsNo, 0, 0);
             if (retVal.Count > 0)
             {
                 var rsLogRes = OFDBAL.selRunsheetFiles(retVal[0].ODID);
@@ -186,7 +186,7 @@ namespace mCourier_WCF
             var res = BBAL.InsertUpdateBooking(-1, "", DateTime.Now, int.Parse(productId), prefix, prefix.ToUpper() + fullCNoteNO.ToNumber(), cNoteNo.ToNumber(), 
                 int.Parse(clientId), int.Parse(SBBranchId) > 0 ? int.Parse(SBBranchId) : int.Parse(branchId), bookingMode,
                 typeId, bookingImage, "NO", "", consignorName, "", "", "", consigneeName, "", "", destination.Length > 0 ? int.Parse(destination) : 0, wtKgs.Length > 0 ? int.Parse(wtKgs) : 0, wtGrm.Length > 0 ? int.Parse(wtGrm) : 0, pcs.Length > 0 ? int.Parse(pcs) : 1,
-                false, "", 0, "", 0, 0, 0, 0, remarks, int.Parse(userId), int.Parse(stateId), "", int.Parse(chWt.Split('.')[0].ToString()), int.Parse(chWt.Split('.')[1].ToString()), "Fast Booking APK", refNo, 18, int.Parse(SBBranchId) > 0 ? int.Parse(branchId) : 0, 0, 0, "", 0, "");
+                false, "", 0, "", 0, 0, 0, 0, remarks, int.Parse(userId), int.Parse(stateId), "", int.Parse(chWt.Split('.')[0].ToString()), int.Parse(chWt.Split('.')[1].PadRight(3, '0').Substring(0, 3)), "Fast Booking APK", refNo, 18, int.Parse(SBBranchId) > 0 ? int.Parse(branchId) : 0, 0, 0, "", 0, "");
             if (res == true)
             {
                 var bookRes = BBAL.getBookingByCNoteNo(prefix.ToUpper() + cNoteNo.ToNumber());
@@ -249,7 +249,7 @@ namespace mCourier_WCF
             var res = BBAL.InsertUpdateBooking(int.Parse(bookingId), "", dt, int.Parse(productId), prefix, prefix.ToUpper() + fullCNoteNO.ToNumber(), cNoteNo.ToNumber(),
                 int.Parse(clientId), int.Parse(SBBranchId) > 0 ? int.Parse(SBBranchId) : int.Parse(branchId), bookingMode,
                 typeId, bookingImage, "NO", "", consignorName, "", "", "", consigneeName, "", "", destination.Length > 0 ? int.Parse(destination) : 0, wtKgs.Length > 0 ? int.Parse(wtKgs) : 0, wtGrm.Length > 0 ? int.Parse(wtGrm) : 0, pcs.Length > 0 ? int.Parse(pcs) : 1,
-                false, "", 0, "", 0, 0, 0, 0, remarks, int.Parse(userId), int.Parse(stateId), "", int.Parse(chWt.Split('.')[0].ToString()), int.Parse(chWt.Split('.')[1].ToString()), "Fast Booking APK", refNo, 18, int.Parse(SBBranchId) > 0 ? int.Parse(branchId) : 0, 0, 0, "", 0, "");
+                false, "", 0, "", 0, 0, 0, 0, remarks, int.Parse(userId), int.Parse(stateId), "", int.Parse(chWt.Split('.')[0].ToString()), int.Parse(chWt.Split('.')[1].PadRight(3, '0').Substring(0, 3)), "Fast Booking APK", refNo, 18, int.Parse(SBBranchId) > 0 ? int.Parse(branchId) : 0, 0, 0, "", 0, "");
 
             if (res == true)
             {

@@ -32,7 +32,7 @@ namespace mCourier_WCF
                     }
                     else
                     {
-                        if (objBooking.getBookingByCNoteNo(cNoteNo).Count > 0)
+                        if (objBooking.getBookingByCNoteNo(drCNoteChk[0].Prefix + cNoteNo.ToNumber()).Count > 0)
                         {
                             return "{\"Status\":\"0\",\"Error\":\"Duplicate C.Note Booking.\"}";
                         }
@@ -63,7 +63,7 @@ namespace mCourier_WCF
             {
                 ogmNo = "All";
             }
-            List<USP_SEL_OGMOutwardMaster_Result> selOutward = new Outward_BAL().selOGMOutward(int.Parse(outwardMID), int.Parse(userId), true, fromDate, toDate, int.Parse(branchId), ogmNo);
+            List<USP_SEL_OGMOutwardMaster_Result> selOutward = new Outward_BAL().selOGMOutward(int.Parse(outwardMID), int.Parse(userId), isConfirm == "1", fromDate, toDate, int.Parse(branchId), ogmNo);
             if (outwardType.Length > 3) {
                 selOutward = selOutward.Where(d => d.OutwardTypeId.ToUpper() == outwardType.ToUpper()).ToList();
             }
@@ -81,10 +81,10 @@ namespace mCourier_WCF
 
         public string GetNextLocalOutwardManifestNo()
         {
-            List<USP_SEL_MAX_LocalOutwardNo_Result> Manifest = new Outward_BAL().selMaxLocalOutwardNo("2526" + DateTime.Now.ToString("MM") + "%");
+            List<USP_SEL_MAX_LocalOutwardNo_Result> Manifest = new Outward_BAL().selMaxLocalOutwardNo(DateTime.Now.ToFinancialYear() + DateTime.Now.ToString("MM") + "%");
             if (Manifest.Count == 0)
             {
-                return "{\"Status\":\"1\",\"MNo\":\"2526" + DateTime.Now.ToString("MM") + "00001\"}";
+                return "{\"Status\":\"1\",\"MNo\":\"" + DateTime.Now.ToFinancialYear() + DateTime.Now.ToString("MM") + "00001\"}";
             }
             else
             {
@@ -101,10 +101,10 @@ namespace mCourier_WCF
                 Outward_BAL objOutward = new Outward_BAL();
                 if (lomId == "0")
                 {
-                    List<USP_SEL_MAX_LocalOutwardNo_Result> Manifest = objOutward.selMaxLocalOutwardNo("2526" + DateTime.Now.ToString("MM") + "%");
+                    List<USP_SEL_MAX_LocalOutwardNo_Result> Manifest = objOutward.selMaxLocalOutwardNo(DateTime.Now.ToFinancialYear() + DateTime.Now.ToString("MM") + "%");
                     if (Manifest.Count == 0)
                     {
-                        manifestNo = "2526" + DateTime.Now.ToString("MM") + "00001";
+                        manifestNo = DateTime.Now.ToFinancialYear() + DateTime.Now.ToString("MM") + "00001";
                     }
                     else
                     {
@@ -458,10 +458,10 @@ namespace mCourier_WCF
         #region Inward
         public string GetNextLocalInwardManifestNo()
         {
-            List<USP_SEL_MAX_LocalInwardNo_Result> outward = new Inward_BAL().selMaxLocalInwardMaster("2526" + DateTime.Now.ToString("MM") + "%");
+            List<USP_SEL_MAX_LocalInwardNo_Result> outward = new Inward_BAL().selMaxLocalInwardMaster(DateTime.Now.ToFinancialYear() + DateTime.Now.ToString("MM") + "%");
             if (outward.Count == 0)
             {
-                return "{\"Status\":\"1\",\"MNo\":\"2526" + DateTime.Now.ToString("MM") + "00001\"}";
+                return "{\"Status\":\"1\",\"MNo\":\"" + DateTime.Now.ToFinancialYear() + DateTime.Now.ToString("MM") + "00001\"}";
             }
             else
             {

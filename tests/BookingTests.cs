@@ -31,11 +31,11 @@ namespace mCourier.Tests
             Assert.Equal("Invalid CNote.", Json(Svc.selProduct("X555555"))["Error"]);
             Assert.Equal("Booking save successfully.", Fast("M300001", "", "M300002", "1", "0"));
             Fast("D100001");
-            Assert.Equal("Duplicate C.Note Booking.", Json(Svc.selProduct("D100001"))["Error"]);
+            Assert.Equal("Duplicate C.Note Booking.", Json(Svc.selProduct("100001"))["Error"]);
             Assert.Equal("Document", Json(Svc.selProductUpdate("D100001"))["ProductData"][0]["ProductName"]);
             Assert.Equal("Invalid Product.", Json(Svc.selProductUpdate("B800001"))["Error"]);
             Assert.Equal("Multi", Json(Svc.selMultiProduct("300003"))["ProductData"][0]["ProductName"]);
-            Assert.Equal("Duplicate PCS C.Note Booking.", Json(Svc.selMultiProduct("300002"))["Error"]);
+            Assert.Equal("Duplicate PCS C.Note Booking.", Json(Svc.selMultiProduct("M300002"))["Error"]);
             Assert.Equal("Invalid Product", Json(Svc.selMultiProduct("D100002"))["Error"]);
         }
 
@@ -44,7 +44,7 @@ namespace mCourier.Tests
         {
             Assert.Equal("Booking save successfully.", Fast("M300001", "R1", "M300002,M300003", "1,2", "250,0"));
             var b = Db.Scalar<string>("SELECT FullCNoteNo || '/' || BranchId || '/' || ChWtKg || '.' || ChWtGrm || '/' || Source || '/' || CreatedBy FROM BookingMaster");
-            Assert.Equal("M300001/1/2.5/Fast Booking APK/5", b);
+            Assert.Equal("M300001/1/2.500/Fast Booking APK/5", b);
             Assert.Equal("M300002:1.250,M300003:2.000", Db.Scalar<string>("SELECT string_agg(PCNote || ':' || ChWt, ',' ORDER BY BDId) FROM BookingDetails"));
         }
 
@@ -90,8 +90,8 @@ namespace mCourier.Tests
         public void BookingWithPincodeStoresAddressesAmountsAndPincode()
         {
             Assert.Equal("Booking save successfully.", WithPin("D100001", "2", "DOX", "118", "1.2", "1", "Booking", "M300002"));
-            Assert.Equal("MG Road/9000000006/400001/7/118.00/Booking APK", Db.Scalar<string>(
-                "SELECT ConsignorAddress || '/' || ConsigneeMobile || '/' || Pincode || '/' || AreaId || '/' || NetAmount || '/' || Source FROM BookingMaster"));
+            Assert.Equal("MG Road/9000000006/400001/7/118.00/Booking APK/1.200", Db.Scalar<string>("SELECT ConsignorAddress || '/' || ConsigneeMobile || '/' || Pincode"
+                + " || '/' || AreaId || '/' || NetAmount || '/' || Source || '/' || ChWtKg || '.' || ChWtGrm FROM BookingMaster"));
             Assert.Equal(1L, Db.Scalar<long>("SELECT count(*) FROM BookingDetails WHERE PCNote = 'M300002'"));
             Assert.Equal("You can not book this from Normal Booking.Plase use Fast Booking...", WithPin("D100002", "2", "DOX", "118", "1.2", "2", "Booking"));
             Assert.Equal("Please use latest APK for Booking.", Json(Svc.saveBooking("1", "D", "D1", "D1", "1", "", "", "", "1", "1", "0", "1", "1", "1", "0", "0", "", "", "", "1", ""))["Error"]);
@@ -121,11 +121,13 @@ namespace mCourier.Tests
         {
             WithPin("D100001", "2", "DOX", "118", "1.2", "3", "", "M300002");
             Db.Exec("UPDATE BookingMaster SET BookingDate = '2024-01-02', ClientID = 2");
-            var answer = Svc.updateMultiBookingWithPincode("1", "1", "D", "D100001", "D100001", "2", "Air", "DOX", "", "1", "2", "0", "2.0", "1", "1", "1", "4",
+            var answer = Svc.updateMultiBookingWithPincode("1", "1", "D", "D100001", "D100001", "2", "Air", "DOX", "", "1", "2", "0", "2.5", "1", "1", "1", "4",
                 "Ravi", "Sita", "", "6", "Cash", "", "411001", "8", "236", "36", "236", "1", "Camp", "2", "Kothrud", "M300002", "2", "0", "1");
             Assert.Equal("1", Json(answer)["Status"]);
-            Assert.Equal("2024-01-02 00:00:00/2/3/0/411001/236.00/2.000", Db.Scalar<string>(@"SELECT BookingDate || '/' || ClientID || '/' || BranchId || '/' || SBBranchId
-                || '/' || Pincode || '/' || NetAmount || '/' || (SELECT ChWt FROM BookingDetails) FROM BookingMaster"));
+            Assert.Equal("2024-01-02 00:00:00/2/3/0/411001/236.00/2.000/2.500", Db.Scalar<string>(@"SELECT BookingDate || '/' || ClientID || '/' || BranchId || '/' || SBBranchId
+                || '/' || Pincode || '/' || NetAmount || '/' || (SELECT ChWt FROM BookingDetails) || '/' || ChWtKg || '.' || ChWtGrm FROM BookingMaster"));
+            Assert.Equal("Booking not saved.", Json(Svc.updateMultiBookingWithPincode("9", "1", "D", "D100077", "D100077", "2", "Air", "DOX", "", "1", "2", "0", "2.5", "1", "1", "1",
+                "4", "Ravi", "Sita", "", "6", "Cash", "", "411001", "8", "236", "36", "236", "1", "Camp", "2", "Kothrud", "", "", "", ""))["Error"]);
         }
 
         [Fact]
@@ -146,6 +148,7 @@ namespace mCourier.Tests
             Assert.Equal(2, Json(Svc.selBookingMaster("0", "1", "0", "", "", "0", "", "0", "2", "0"))["BookingData"].Count());
             Assert.Equal("D100002", Json(Svc.selBookingMaster("0", "0", "0", "", "", "0", "DOX", "6", "7", "1"))["BookingData"].Single()["FullCNoteNo"]);
             Assert.Equal("Booking Not Found.", Json(Svc.selBookingMaster("0", "2", "0", "", "", "0", "", "0", "2", "0"))["Error"]);
+            Assert.Equal("D100002", Json(Svc.selBookingMaster("0", "0", "0", "", "", "0", "", "6", "8", "1"))["BookingData"].Single()["FullCNoteNo"]);
             Assert.Equal("Mumbai", Json(Svc.selBookingByCNote("D100001", "1"))["BookingData"][0]["CityName"]);
             Assert.Equal("Invalid CNote.", Json(Svc.selBookingByCNote("D100001", "2"))["Error"]);
             var multi = Json(Svc.selBookingByCNoteWithMulti("M300003", "0", "3"))["BookingData"];

@@ -81,6 +81,10 @@ INSERT INTO BlockSeries (Prefix, ProductId, FromNo, ToNo) VALUES ('D', 1, 100900
     {
         protected readonly mCourier_WCF.Service1 Svc = new mCourier_WCF.Service1();
 
+        // The financial year (April to March) that manifest and DRS numbers begin with, e.g. "2627" for 2026-27.
+        static readonly int Year = DateTime.Now.Month > 3 ? DateTime.Now.Year : DateTime.Now.Year - 1;
+        protected static readonly string FinancialYear = (Year % 100).ToString("00") + ((Year + 1) % 100).ToString("00");
+
         protected DbTest()
         {
             Db.Reset();

@@ -7,7 +7,7 @@ namespace mCourier.Tests
 {
     public class LocalTests : DbTest
     {
-        static readonly string Mon = "2526" + DateTime.Now.ToString("MM");
+        static readonly string Mon = FinancialYear + DateTime.Now.ToString("MM");
 
         public LocalTests()
         {
@@ -178,6 +178,7 @@ INSERT INTO OGMInwardMaster (OGMIDate, ReceivedBy) VALUES (now(), 1); INSERT INT
             var ok = VIn("D100001", "Document", "3");
             Assert.Equal("1 1 200 1 1 Pune Hub", string.Join(" ", new[] { "Status", "WtKgs", "WtGms", "Pcs", "RecBId", "RecBName" }.Select(k => ok[k])));
             Assert.Equal("Invalid CNoteNo.", VIn("D100001", "Document", "4")["Error"]);
+            Assert.Equal("000", Json(Svc.ValidateLocalInwardCNote("D100001", "Document", "camp", "Pune Camp", "M1", "Pune Hub", "1", "3", "3", "4", "N"))["WtGms"]);
             Assert.Equal("Blocked C.Note.", VIn("D100900", "Document", "3")["Error"]);
             Assert.Equal("Invalid CNote Number.", VIn("X999999", "Document", "3")["Error"]);
             Assert.Equal("Booking Not Found.You can not do Local Inward.", VIn("P200002", "Parcel", "3")["Error"]);

@@ -76,7 +76,7 @@ INSERT INTO OGMOutwardDetails (OGMOutwardMId, PId, Prefix, FullCNoteNo, CNoteNo,
         [Fact]
         public void ForwardedCNoteAnswersItsOGMUnlessItsBagIsMissing()
         {
-            string Check() => Svc.ValidateLOGMInwardCNote("200001", "Parcel", "ravi", "Pune Hub", "", "", "", "1", "1", "3", "4", "Mumbai");
+            string Check() => Svc.ValidateLOGMInwardCNote("P200001", "Parcel", "ravi", "Pune Hub", "", "", "", "1", "1", "3", "4", "Mumbai");
             var ok = Json(Check());
             Assert.Equal("1|BOMP0001|09-May-2024 10:30|Mumbai Branch|Pune Hub|B800001|2|1|200|1", string.Join("|", new[] { "Status", "OGMNO", "OutDate",
                 "Origin", "CityName", "BagNo", "PId", "WtKgs", "WtGms", "DestinationId" }.Select(f => (string)ok[f])));
@@ -101,7 +101,9 @@ INSERT INTO OGMOutwardDetails (OGMOutwardMId, PId, Prefix, FullCNoteNo, CNoteNo,
             Assert.Equal("Invalid CNote No : 999999", Json(Check("999999", "Parcel"))["Error"]);
             Assert.Equal("1|D|1|0", string.Join("|", new[] { "Status", "Prefix", "OriginId", "OGMNO" }.Select(f => (string)Json(Check("100010", "Document"))[f])));
             Db.Exec(@"INSERT INTO BookingMaster (BookingDate, ProductId, Prefix, FullCNoteNo, CNoteNo, BranchId, TypeId, Destination, WeightKgs, WeightGms)
- VALUES ('2024-05-08', 2, 'P', 'P200550', '200550', 2, 'Cash', 2, 3, 0)");
+ VALUES ('2024-05-08', 3, 'M', 'M300001', '300001', 2, 'Cash', 2, 0, 0), ('2024-05-08', 2, 'P', 'P200550', '200550', 2, 'Cash', 2, 3, 0);
+INSERT INTO BookingDetails (BookingId, PCNote, WtKg, WtGrm, ChWt) VALUES (1, 'M300002', 1, 750, 1.750)");
+            Assert.Equal("1|1|750|M300001", string.Join("|", new[] { "Status", "WtKgs", "WtGms", "MasterCNoteNo" }.Select(f => (string)Json(Check("M300002", "Parcel"))[f])));
             var ok = Json(Check("200550", "Parcel"));
             Assert.Equal("1|2|2|3|000", string.Join("|", new[] { "Status", "OriginId", "DestinationId", "WtKgs", "WtGms" }.Select(f => (string)ok[f])));
             Db.Exec("UPDATE BookingMaster SET TypeId = 'CANCEL'");

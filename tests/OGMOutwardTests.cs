@@ -130,6 +130,7 @@ INSERT INTO OGMInwardDetails (OGMInwardMId, FullCNoteNo, CNoteNo, WtKgs, WtGms, 
             Assert.Equal("PNQP0001", Json(Svc.selOGMOutward("0", "2", "1", "", "", "1", "", "PARCEL", "0"))["OGM"].Single()["OGMNo"]);
             Assert.Equal("Mumbai Branch", Json(Svc.selOGMOutward("0", "2", "1", "", "", "1", "", "", "2"))["OGM"].Single()["ForwardedToName"]);
             Assert.Single(Json(Svc.selOGMOutward("0", "2", "1", "", "", "0", "PNQD0001", "", "0"))["OGM"]);
+            Assert.Equal("PNQD0002", Json(Svc.selOGMOutward("0", "2", "0", "", "", "1", "", "", "0"))["OGM"].Single()["OGMNo"]);
             Assert.Equal("0", Json(Svc.selOGMOutward("0", "2", "1", "", "", "2", "", "", "0"))["Status"]);
         }
     }

@@ -6,7 +6,7 @@ namespace mCourier.Tests
 {
     public class OutForDeliveryTests : DbTest
     {
-        static readonly string Month = "2526" + DateTime.Now.Month.ToString("00");
+        static readonly string Month = FinancialYear + DateTime.Now.Month.ToString("00");
         static readonly string Today = DateTime.Today.ToString("yyyy-MM-dd");
 
         // Parcels booked at Mumbai for Pune: P200001 forwarded to and inwarded at Pune Hub, P200002 cancelled, P200003 not inwarded.
@@ -47,13 +47,15 @@ INSERT INTO OGMInwardDetails (OGMInwardMId, PId, Prefix, FullCNoteNo, CNoteNo) V
         [Fact]
         public void NextDrsNumberAndNewDrs()
         {
-            Assert.Equal(Month + "00001.", (string)Json(Svc.selMaxOutForDelivery(""))["DRSNo"]);
+            Assert.Equal(Month + "00001", (string)Json(Svc.selMaxOutForDelivery(""))["DRSNo"]);
             Assert.Equal("1", Drs());
-            Assert.Equal(Month + "00002.", (string)Json(Svc.selMaxOutForDelivery(""))["DRSNo"]);
+            Assert.Equal(Month + "00002", (string)Json(Svc.selMaxOutForDelivery(""))["DRSNo"]);
             Assert.Equal("2", Drs());
-            Svc.InsertUpdateOutForDeliveryMaster("2", "1", Today, "2", "1", "", "", "", "2", "");
-            Assert.Equal("1 1 1 " + Month + "00001|1 2 1 " + Month + "00002", Db.Scalar<string>(
-                "SELECT string_agg(concat_ws(' ', BranchId, DBId, AreaId, DRSNo), '|' ORDER BY ODID) FROM OutForDeliveryMaster"));
+            Svc.InsertUpdateOutForDeliveryMaster("2", "1", Today, "2", "1", "", "", "Rush", "2", "");
+            Assert.Equal("1 1 1 " + Month + "00001|1 2 1 " + Month + "00002 Rush", Db.Scalar<string>(
+                "SELECT string_agg(concat_ws(' ', BranchId, DBId, AreaId, DRSNo, NULLIF(Remarks, '')), '|' ORDER BY ODID) FROM OutForDeliveryMaster"));
+            Db.Exec("INSERT INTO OutForDeliveryMaster (BranchId, ODDate, DRSNo) VALUES (2, now(), '99000001')");
+            Assert.Equal("99000002", (string)Json(Svc.selMaxOutForDelivery("99%"))["DRSNo"]);
         }
 
         [Fact]

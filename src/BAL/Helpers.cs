@@ -16,6 +16,12 @@ namespace mCourier_BAL
         {
             return string.IsNullOrWhiteSpace(s) ? (DateTime?)null : Convert.ToDateTime(s).Date;
         }
+
+        // The financial year (April to March) that manifest and DRS numbers begin with: "2627" from April 2026 to March 2027.
+        public static string ToFinancialYear(this DateTime d)
+        {
+            return d.AddMonths(-3).ToString("yy") + d.AddMonths(9).ToString("yy");
+        }
     }
 
     public enum ENMOutForDeliveryGetType

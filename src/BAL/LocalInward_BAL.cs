@@ -7,7 +7,7 @@ namespace mCourier_BAL
     // Local inward: what a branch receives from its sub-branches and the branches it takes local inward from.
     public partial class Inward_BAL
     {
-        // The highest inward number like the pattern ("2526" + month + "%").
+        // The highest inward number like the pattern (financial year + month + "%").
         public List<USP_SEL_MAX_LocalInwardNo_Result> selMaxLocalInwardMaster(string prefixLike)
         {
             return DB.Query<USP_SEL_MAX_LocalInwardNo_Result>(@"SELECT InwardNo FROM LocalInwardMaster WHERE InwardNo LIKE @prefixLike

@@ -7,7 +7,7 @@ namespace mCourier_BAL
     // Local outward: manifests from a branch to its sub-branches.
     public partial class Outward_BAL
     {
-        // The highest manifest number like the pattern ("2526" + month + "%").
+        // The highest manifest number like the pattern (financial year + month + "%").
         public List<USP_SEL_MAX_LocalOutwardNo_Result> selMaxLocalOutwardNo(string prefixLike)
         {
             return DB.Query<USP_SEL_MAX_LocalOutwardNo_Result>(@"SELECT ManifestNo FROM LocalOutwardMaster WHERE ManifestNo LIKE @prefixLike

@@ -15,15 +15,16 @@ namespace mCourier_BAL
             return s == "1" || s == "true" || s == "y" || s == "yes";
         }
 
-        // Run sheets of a branch by date, updated or not, delivery boy and DRS number; 0 or "" means all.
-        public List<USP_SEL_OutForDelivery_Result> SEL_OutforDelivry(int branchId, string fromDate, string toDate, string isDrsUpdate, int p5, string drsNo, int p7, int dbId)
+        // Run sheets of a branch by date, updated or not, scanned pages uploaded or not, delivery boy and DRS number; 0 or "" means all.
+        public List<USP_SEL_OutForDelivery_Result> SEL_OutforDelivry(int branchId, string fromDate, string toDate, string isDrsUpdate, string isScanDone, string drsNo, int p7, int dbId)
         {
             return DB.Query<USP_SEL_OutForDelivery_Result>(@"SELECT m.ODID, m.BranchId, b.BranchName, m.ODDate, m.DBId, d.DBName, m.AreaId, a.AreaName,
                 m.DRSNo, m.PrintDRSNo, m.Remarks, m.IsDRSUpdate FROM OutForDeliveryMaster m LEFT JOIN BranchMaster b ON b.BranchId = m.BranchId
                 LEFT JOIN DeliveryBoyMaster d ON d.DBId = m.DBId LEFT JOIN AreaMaster a ON a.AreaId = m.AreaId
                 WHERE (@branchId = 0 OR m.BranchId = @branchId) AND (CAST(@from AS timestamp) IS NULL OR m.ODDate >= @from) AND (CAST(@to AS timestamp) IS NULL OR m.ODDate < @to)
-                AND (CAST(@upd AS boolean) IS NULL OR m.IsDRSUpdate = @upd) AND (@drsNo = '' OR m.DRSNo = @drsNo) AND (@dbId = 0 OR m.DBId = @dbId) ORDER BY m.ODID DESC",
-                new { branchId, from = fromDate.ToDay(), to = toDate.ToDay()?.AddDays(1), upd = Flag(isDrsUpdate), drsNo = drsNo ?? "", dbId });
+                AND (CAST(@upd AS boolean) IS NULL OR m.IsDRSUpdate = @upd)
+                AND (CAST(@scan AS boolean) IS NULL OR EXISTS (SELECT 1 FROM RunsheetFiles f WHERE f.ODID = m.ODID) = @scan) AND (@drsNo = '' OR m.DRSNo = @drsNo) AND (@dbId = 0 OR m.DBId = @dbId) ORDER BY m.ODID DESC",
+                new { branchId, from = fromDate.ToDay(), to = toDate.ToDay()?.AddDays(1), upd = Flag(isDrsUpdate), scan = Flag(isScanDone), drsNo = drsNo ?? "", dbId });
         }
 
         public List<selRunsheetFiles_Result> selRunsheetFiles(int odId)
