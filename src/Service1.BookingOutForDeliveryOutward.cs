@@ -54,11 +54,11 @@ namespace mCourier_WCF
                     _lastBranchId = dtBranch[0].SubBranchId.Value;
             }
 
-            List<USP_SEL_CashQuotation_Result> dtOrginal = new Quotation_BAL().getCashQuotation(_lastBranchId, 0, typeId);
+            List<USP_SEL_CashQuotation_Result> dtOriginal = new Quotation_BAL().getCashQuotation(_lastBranchId, 0, typeId);
             if (bookingImage.ToLower() != "cash" && isCopyLoad == true)
                 return "{\"Status\":\"0\",\"Error\":\"Invalid booking mode.\"}";
 
-            List<USP_SEL_CashQuotation_Result> dt = dtOrginal.Where(d => d.DestinationType == "CITY" && destination.Length > 0 && d.DestId == int.Parse(destination)).ToList();
+            List<USP_SEL_CashQuotation_Result> dt = dtOriginal.Where(d => d.DestinationType == "CITY" && destination.Length > 0 && d.DestId == int.Parse(destination)).ToList();
             if (bookingImage.ToLower() == "cash")
             {
                 if (dt.Count == 0)
@@ -67,16 +67,16 @@ namespace mCourier_WCF
                     List<FindCityMa_sp_Result> _dtSt = objMaster.findCity(decimal.Parse(destination));
                     if (_dtSt.Count > 0)
                     {
-                        dt = dtOrginal.Where(d => d.DestinationType == "STATE" && d.DestId == int.Parse(_dtSt[0].StateId.Value.ToString())).ToList();
+                        dt = dtOriginal.Where(d => d.DestinationType == "STATE" && d.DestId == int.Parse(_dtSt[0].StateId.Value.ToString())).ToList();
                         if (dt.Count == 0)
                         {
                             if (_stateId.ToString() != _dtSt[0].StateId.Value.ToString())
-                                dt = dtOrginal.Where(d => d.DestinationType == "STATE" && d.DestId == -99).ToList();
+                                dt = dtOriginal.Where(d => d.DestinationType == "STATE" && d.DestId == -99).ToList();
                         }
                     }
                 }
 
-                decimal _dtStQ = 0; decimal _dtStQBW = 0;
+                decimal rate = 0; decimal _originalAmount = 0;
                 if (dt.Count > 0)
                 {
                     if (dt[0].QType == "Minimum")
@@ -89,7 +89,7 @@ namespace mCourier_WCF
                     else
                     {
                         decimal actWt = 0; int slabRate = 0;
-                        decimal.TryParse(bookingAmount, out _dtStQBW);
+                        decimal.TryParse(bookingAmount, out _originalAmount);
                         decimal.TryParse(chWt, out actWt);
 
 
@@ -103,16 +103,16 @@ namespace mCourier_WCF
                                     if (drM.EndWt >= (actWt * 1000))
                                     {
                                         slabRate = int.Parse((Math.Ceiling(((actWt * 1000) - drM.StartWt.Value) / drM.SlabWt.Value)).ToString());
-                                        _dtStQ += drM.Rate.Value * slabRate;
+                                        rate += drM.Rate.Value * slabRate;
                                     }
                                     else
                                     {
                                         slabRate = int.Parse((Math.Ceiling((drM.EndWt.Value - drM.StartWt.Value) / drM.SlabWt.Value)).ToString());
-                                        _dtStQ += drM.Rate.Value * slabRate;
+                                        rate += drM.Rate.Value * slabRate;
                                     }
                                 }
                                 else
-                                    _dtStQ += drM.Rate.Value;
+                                    rate += drM.Rate.Value;
                             }
                         }
                         else
@@ -125,19 +125,19 @@ namespace mCourier_WCF
                                     if (drM.EndWt >= (actWt))
                                     {
                                         slabRate = int.Parse((Math.Ceiling(((actWt) - drM.StartWt.Value) / drM.SlabWt.Value)).ToString());
-                                        _dtStQ += drM.Rate.Value * slabRate;
+                                        rate += drM.Rate.Value * slabRate;
                                     }
                                     else
                                     {
                                         slabRate = int.Parse((Math.Ceiling((drM.EndWt.Value - drM.StartWt.Value) / drM.SlabWt.Value)).ToString());
-                                        _dtStQ += drM.Rate.Value * slabRate;
+                                        rate += drM.Rate.Value * slabRate;
                                     }
                                 }
                                 else
-                                    _dtStQ += drM.Rate.Value;
+                                    rate += drM.Rate.Value;
                             }
                         }
-                        if (_dtStQBW < _dtStQ)
+                        if (_originalAmount < rate)
                             return "{\"Status\":\"0\",\"Error\":\"Invalid Booking Amount. Minimum charges must be applied\"}";
                     }
                 }
@@ -365,7 +365,7 @@ namespace mCourier_WCF
             {
                 if (oddid.Split(',')[i].ToString().Length != 0)
                 {
-                    objOutFD.updateRunhseet(int.Parse(oddid.Split(',')[i].ToString()), delStatus.Split(',')[i].ToString(), actReceiverName.Split(',')[i].ToString()
+                    objOutFD.updateRunSheet(int.Parse(oddid.Split(',')[i].ToString()), delStatus.Split(',')[i].ToString(), actReceiverName.Split(',')[i].ToString()
                                                                             , recContactNo.Split(',')[i].ToString(), int.Parse(userID), bool.Parse(isLastRec.Split(',')[i].ToString())
                                                                             , fullCNoteNO.Split(',')[i].ToString());
                 }

@@ -174,8 +174,8 @@ namespace mCourier_WCF
             {
                 if (_dtFilter.Count == 0)
                 {
-                    var _dtCity = new CityMaster_BAL();
-                    var _dtSt = _dtCity.findCity(decimal.Parse(destination));
+                    var _objCityBal = new CityMaster_BAL();
+                    var _dtSt = _objCityBal.findCity(decimal.Parse(destination));
                     if (_dtSt.Count > 0)
                     {
                         _dtFilter = _dtQ.Where(d =>

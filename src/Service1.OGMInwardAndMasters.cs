@@ -18,7 +18,7 @@ namespace mCourier_WCF
             string branchId, string UserId, string RoleId, string Origin)
         {
             string msg = "";
-            string MastcerCNoteWithPrefix = "";
+            string MasterCNoteWithPrefix = "";
             string OGMNumber = "";
             string OutType = "";
             string OutDate = "";
@@ -28,7 +28,7 @@ namespace mCourier_WCF
             string destinationName = "";
             string destinationId = "";
             string bagNo = "";
-            string prouctId = "0";
+            string productId = "0";
             string prefix = "";
             string PName = "";
             string wtkgs = "0";
@@ -80,17 +80,17 @@ namespace mCourier_WCF
                             List<USP_SEL_BookingDetailsByCNote_MultiPcs_Result> bookingDetailsByCNote = new Booking_BAL().selBookingDetailsByCNoteMultiPcs(isCNoteBagged[0].Prefix + CNoteNo.ToNumber());                            
                             if (bookingDetailsByCNote.Count > 0)
                             {
-                                MastcerCNoteWithPrefix = bookingDetailsByCNote[0].FullCNoteNo;
+                                MasterCNoteWithPrefix = bookingDetailsByCNote[0].FullCNoteNo;
                             }
                         }
                         else
                         {
-                            MastcerCNoteWithPrefix = "";
+                            MasterCNoteWithPrefix = "";
                         }
                     }
                     else
                     {
-                        MastcerCNoteWithPrefix = "";
+                        MasterCNoteWithPrefix = "";
                     }
                     List<USP_SEL_PND_OGMInwardByOGMOutNo_Result> dtOgmIn = dtOgm.Where(d => d.PCNote == CNoteNo.ToNumber()).ToList();                    
                     if (dtOgmIn.Count > 0)
@@ -114,7 +114,7 @@ namespace mCourier_WCF
                             if (dtProduct.Count > 0)
                             {
                                 prefix = dtProduct[0].Prefix;
-                                prouctId = dtProduct[0].ProductID.ToString();
+                                productId = dtProduct[0].ProductID.ToString();
                                 PName = dtProduct[0].ProductName;
                             }
                         }
@@ -137,7 +137,7 @@ namespace mCourier_WCF
                         {
                             pcs = "1";
                         }
-                        return "{\"Status\":\"1\",\"Pcs\":\"" + pcs + "\",\"WtKgs\":\"" + wtkgs + "\",\"WtGms\":\"" + int.Parse(wtgms).ToString("000") + "\",\"BookingId\":\"0\",\"MasterCNoteNo\":\"" + MastcerCNoteWithPrefix + "\",\"PId\":\"" + prouctId + "\",\"DestinationId\":\"" + destinationId.ToString() + "\",\"PName\":\"" + PName + "\",\"OGMNO\" :\"" + OGMNumber + "\",\"OutType\":\"" + OutType + "\",\"OutDate\":\"" + OutDate + "\",\"OTC\":\"" + OTC + "\",\"OutMode\":\"" + OutMode + "\",\"Origin\":\"" + originName + "\",\"CityName\":\"" + destinationName + "\",\"BagNo\":\"" + bagNo + "\"}";
+                        return "{\"Status\":\"1\",\"Pcs\":\"" + pcs + "\",\"WtKgs\":\"" + wtkgs + "\",\"WtGms\":\"" + int.Parse(wtgms).ToString("000") + "\",\"BookingId\":\"0\",\"MasterCNoteNo\":\"" + MasterCNoteWithPrefix + "\",\"PId\":\"" + productId + "\",\"DestinationId\":\"" + destinationId.ToString() + "\",\"PName\":\"" + PName + "\",\"OGMNO\" :\"" + OGMNumber + "\",\"OutType\":\"" + OutType + "\",\"OutDate\":\"" + OutDate + "\",\"OTC\":\"" + OTC + "\",\"OutMode\":\"" + OutMode + "\",\"Origin\":\"" + originName + "\",\"CityName\":\"" + destinationName + "\",\"BagNo\":\"" + bagNo + "\"}";
 
                     }
                     return "{\"Status\":\"0\",\"Error\":\"" + msg + "\"}";
@@ -165,7 +165,7 @@ namespace mCourier_WCF
                 dtProduct1 = objProductMaster.GET_Product((int)dtCheckCNote[0].ProductId);
                 if (dtProduct1.Count > 0)
                 {
-                    prouctId = dtProduct1[0].ProductID.ToString();
+                    productId = dtProduct1[0].ProductID.ToString();
                     PName = dtProduct1[0].ProductName;
                 }
                 else
@@ -267,14 +267,14 @@ namespace mCourier_WCF
                     destinationName = dtBookingMaster[0].CityName;
                     destinationId = dtBookingMaster[0].Destination.Value.ToString();
                 }
-                MastcerCNoteWithPrefix = dtbookingMultiPcs[0].FullCNoteNo;
+                MasterCNoteWithPrefix = dtbookingMultiPcs[0].FullCNoteNo;
             }
 
             if (originId == 0)
             {
                 return "{\"Status\":\"0\",\"Error\":\"Origin not found.\"}";
             }
-            return "{\"Status\":\"1\",\"Pcs\":\"" + pcs + "\",\"WtKgs\":\"" + wtkgs + "\",\"WtGms\":\"" + int.Parse(wtgms).ToString("000") + "\",\"BookingId\":\"0\",\"MasterCNoteNo\":\"" + MastcerCNoteWithPrefix + "\",\"PId\":\"" + prouctId + "\",\"DestinationId\":\"" + destinationId.ToString() + "\",\"PName\":\"" + PName + "\",\"OGMNO\":\"0" + "\",\"OriginId\":\"" + originId + "\",\"Prefix\":\"" + prefix + "\"}";
+            return "{\"Status\":\"1\",\"Pcs\":\"" + pcs + "\",\"WtKgs\":\"" + wtkgs + "\",\"WtGms\":\"" + int.Parse(wtgms).ToString("000") + "\",\"BookingId\":\"0\",\"MasterCNoteNo\":\"" + MasterCNoteWithPrefix + "\",\"PId\":\"" + productId + "\",\"DestinationId\":\"" + destinationId.ToString() + "\",\"PName\":\"" + PName + "\",\"OGMNO\":\"0" + "\",\"OriginId\":\"" + originId + "\",\"Prefix\":\"" + prefix + "\"}";
         }
 
         public string DeleteBookingDetails(string BDId)
@@ -296,14 +296,14 @@ namespace mCourier_WCF
 
         public string InsertUpdateParcelInDetail(string fullCNoteNo, string InwardDate, string pId, string prefix, string originId, string WtKgs, string WtGms, string Pcs, string destinationId, string branchId, string userId)
         {
-            string errMsg = "";
+            string cNoteNo = "";
             //CheckCNote for prefix
             List<USP_CHK_CNote_Incoming_Result> dtCheckCNote = new CNoteMaster_BAL().CHK_CNoteIncoming("", fullCNoteNo.ToNumber(), fullCNoteNo.ToNumber(), true);
             if (dtCheckCNote.Count > 0)
             {
                 prefix = dtCheckCNote[0].Prefix.ToString();
-                errMsg = fullCNoteNo.ToNumber();
-                fullCNoteNo = prefix + errMsg;
+                cNoteNo = fullCNoteNo.ToNumber();
+                fullCNoteNo = prefix + cNoteNo;
             }
 
             Inward_BAL objInwardBAL = new Inward_BAL();

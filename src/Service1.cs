@@ -638,7 +638,7 @@ namespace mCourier_WCF
         {
             List<USP_SEL_OutForDelivery_Result> OFDdt;
             OutForDelivery_BAL BALOFD = new OutForDelivery_BAL();
-            OFDdt = BALOFD.SEL_OutforDelivry(int.Parse(branchId), fromDate, toDate, isDrsUpdate, isScanDone, "", 0, int.Parse(dbId));
+            OFDdt = BALOFD.SEL_OutforDelivery(int.Parse(branchId), fromDate, toDate, isDrsUpdate, isScanDone, "", 0, int.Parse(dbId));
 
             if (OFDdt.Count > 0)
             {

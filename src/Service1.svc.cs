@@ -94,7 +94,7 @@ namespace mCourier_WCF
         public string selOutforDelivery(string drsNo, string branchId)
         {
             OutForDelivery_BAL OFDBAL = new OutForDelivery_BAL();
-            var retVal = OFDBAL.SEL_OutforDelivry(int.Parse(branchId), "", "", "", "", drsNo, 0, 0);
+            var retVal = OFDBAL.SEL_OutforDelivery(int.Parse(branchId), "", "", "", "", drsNo, 0, 0);
             if (retVal.Count > 0)
             {
                 var rsLogRes = OFDBAL.selRunsheetFiles(retVal[0].ODID);
@@ -131,16 +131,16 @@ namespace mCourier_WCF
             UserMaster_BAL UBAL = new UserMaster_BAL();
             CNoteMaster_BAL CNMBAL = new CNoteMaster_BAL();
 
-            var Res_ = CNMBAL.CHK_BlockSeries("", cNoteNo.ToNumber(), cNoteNo.ToNumber());
-            if (Res_.Count > 0)
+            var blockRes = CNMBAL.CHK_BlockSeries("", cNoteNo.ToNumber(), cNoteNo.ToNumber());
+            if (blockRes.Count > 0)
             {
                 return "{\"Status\":\"0\",\"Error\":\"Blocked C.Note.\"}";
             }
-            var Res_1 = CNMBAL.CHK_CNoteIncoming("", cNoteNo.ToNumber(), cNoteNo.ToNumber(), true);
-            if (Res_1.Count > 0)
+            var incomingRes = CNMBAL.CHK_CNoteIncoming("", cNoteNo.ToNumber(), cNoteNo.ToNumber(), true);
+            if (incomingRes.Count > 0)
             {
-                var _Res_1 = CNMBAL.CHK_CNoteAlloteBranch("", cNoteNo.ToNumber(), cNoteNo.ToNumber());
-                if (_Res_1.Count == 0)
+                var allotRes = CNMBAL.CHK_CNoteAlloteBranch("", cNoteNo.ToNumber(), cNoteNo.ToNumber());
+                if (allotRes.Count == 0)
                 {
                     return "{\"Status\":\"0\",\"Error\":\"Invalid CNote Number. Not alloted to Branch from RO/Admin.\"}";
                 }

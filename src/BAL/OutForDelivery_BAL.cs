@@ -16,7 +16,7 @@ namespace mCourier_BAL
         }
 
         // Run sheets of a branch by date, updated or not, scanned pages uploaded or not, delivery boy and DRS number; 0 or "" means all.
-        public List<USP_SEL_OutForDelivery_Result> SEL_OutforDelivry(int branchId, string fromDate, string toDate, string isDrsUpdate, string isScanDone, string drsNo, int p7, int dbId)
+        public List<USP_SEL_OutForDelivery_Result> SEL_OutforDelivery(int branchId, string fromDate, string toDate, string isDrsUpdate, string isScanDone, string drsNo, int p7, int dbId)
         {
             return DB.Query<USP_SEL_OutForDelivery_Result>(@"SELECT m.ODID, m.BranchId, b.BranchName, m.ODDate, m.DBId, d.DBName, m.AreaId, a.AreaName,
                 m.DRSNo, m.PrintDRSNo, m.Remarks, m.IsDRSUpdate FROM OutForDeliveryMaster m LEFT JOIN BranchMaster b ON b.BranchId = m.BranchId
@@ -97,7 +97,7 @@ namespace mCourier_BAL
         }
 
         // The delivery result of a DRS row; the last row marks its DRS updated.
-        public void updateRunhseet(int oddId, string delStatus, string actReceiverName, string recContactNo, int userId, bool isLastRec, string fullCNoteNo)
+        public void updateRunSheet(int oddId, string delStatus, string actReceiverName, string recContactNo, int userId, bool isLastRec, string fullCNoteNo)
         {
             DB.Execute(@"UPDATE OutForDeliveryDetails SET DelStatus = NULLIF(@delStatus, ''), ActReceiverName = @actReceiverName, RecContactNo = @recContactNo,
                 DeliveryDate = now(), UpdatedBy = @userId WHERE ODDId = @oddId;
