@@ -44,12 +44,12 @@ namespace mCourier_WCF
 
             #region Quotation
             int _lastBranchId = 0; int _stateId = 0;
-            List<USP_GET_BranchMaster_Result> dtBranch = new BranchMaster_BAL().GET_Branch(int.Parse(branchId.ToString()), 0, 0, 0, 0, 0);
+            List<USP_GET_BranchMaster_Result> dtBranch = new BranchMaster_BAL().GET_Branch(int.Parse(branchId), 0, 0, 0, 0, 0);
             if (dtBranch.Count > 0)
             {
                 _stateId = dtBranch[0].StateId.Value;
                 if (dtBranch[0].SubBranchId.Value == 0)
-                    _lastBranchId = int.Parse(branchId.ToString());
+                    _lastBranchId = int.Parse(branchId);
                 else
                     _lastBranchId = dtBranch[0].SubBranchId.Value;
             }
@@ -67,10 +67,10 @@ namespace mCourier_WCF
                     List<FindCityMa_sp_Result> _dtSt = objMaster.findCity(decimal.Parse(destination));
                     if (_dtSt.Count > 0)
                     {
-                        dt = dtOriginal.Where(d => d.DestinationType == "STATE" && d.DestId == int.Parse(_dtSt[0].StateId.Value.ToString())).ToList();
+                        dt = dtOriginal.Where(d => d.DestinationType == "STATE" && d.DestId == _dtSt[0].StateId.Value).ToList();
                         if (dt.Count == 0)
                         {
-                            if (_stateId.ToString() != _dtSt[0].StateId.Value.ToString())
+                            if (_stateId != _dtSt[0].StateId.Value)
                                 dt = dtOriginal.Where(d => d.DestinationType == "STATE" && d.DestId == -99).ToList();
                         }
                     }
@@ -93,7 +93,7 @@ namespace mCourier_WCF
                         decimal.TryParse(chWt, out actWt);
 
 
-                        if (dt[0].RateType.ToString() == "GRAM")
+                        if (dt[0].RateType == "GRAM")
                         {
                             dt = dt.Where(d => d.EndWt <= (actWt * 1000) || (d.StartWt <= (actWt * 1000) && (d.EndWt >= (actWt * 1000)))).OrderBy(d => d.StartWt).ToList();
                             foreach (var drM in dt)
@@ -102,12 +102,12 @@ namespace mCourier_WCF
                                 {
                                     if (drM.EndWt >= (actWt * 1000))
                                     {
-                                        slabRate = int.Parse((Math.Ceiling(((actWt * 1000) - drM.StartWt.Value) / drM.SlabWt.Value)).ToString());
+                                        slabRate = (int)Math.Ceiling(((actWt * 1000) - drM.StartWt.Value) / drM.SlabWt.Value);
                                         rate += drM.Rate.Value * slabRate;
                                     }
                                     else
                                     {
-                                        slabRate = int.Parse((Math.Ceiling((drM.EndWt.Value - drM.StartWt.Value) / drM.SlabWt.Value)).ToString());
+                                        slabRate = (int)Math.Ceiling((drM.EndWt.Value - drM.StartWt.Value) / drM.SlabWt.Value);
                                         rate += drM.Rate.Value * slabRate;
                                     }
                                 }
@@ -124,12 +124,12 @@ namespace mCourier_WCF
                                 {
                                     if (drM.EndWt >= (actWt))
                                     {
-                                        slabRate = int.Parse((Math.Ceiling(((actWt) - drM.StartWt.Value) / drM.SlabWt.Value)).ToString());
+                                        slabRate = (int)Math.Ceiling(((actWt) - drM.StartWt.Value) / drM.SlabWt.Value);
                                         rate += drM.Rate.Value * slabRate;
                                     }
                                     else
                                     {
-                                        slabRate = int.Parse((Math.Ceiling((drM.EndWt.Value - drM.StartWt.Value) / drM.SlabWt.Value)).ToString());
+                                        slabRate = (int)Math.Ceiling((drM.EndWt.Value - drM.StartWt.Value) / drM.SlabWt.Value);
                                         rate += drM.Rate.Value * slabRate;
                                     }
                                 }
@@ -158,7 +158,7 @@ namespace mCourier_WCF
                 , 0, ""
                 , _bookingAmount, 0, _gstAmount, _netAmount, remarks
                 , int.Parse(userId), int.Parse(stateId), ""
-                , int.Parse(chWt.Split('.')[0].ToString()), int.Parse(chWt.Split('.')[1].PadRight(3, '0').Substring(0, 3)), "Booking APK", refNo, 18, dtBooking[0].SBBranchId.Value
+                , int.Parse(chWt.Split('.')[0]), int.Parse(chWt.Split('.')[1].PadRight(3, '0').Substring(0, 3)), "Booking APK", refNo, 18, dtBooking[0].SBBranchId.Value
                 , 0, int.Parse(areaId), pincode, 0, ""))
                 {
                     List<USP_GET_BookingByCNote_Result> dts = objBooking.getBookingByCNoteNo(prefix.ToUpper() + cNoteNo.ToNumber());
@@ -169,11 +169,11 @@ namespace mCourier_WCF
                         {
                             if (pNo.Trim().Length > 0)
                             {
-                                objBooking.saveBookingDetails(int.Parse(multiPCSBDId.Split(',')[num].ToString()), dts[0].BookingId
+                                objBooking.saveBookingDetails(int.Parse(multiPCSBDId.Split(',')[num]), dts[0].BookingId
                                     , pNo
-                                    , int.Parse(multiPCSWtKg.Split(',')[num].ToString()), int.Parse(multiPCSWtGrm.Split(',')[num].ToString())
+                                    , int.Parse(multiPCSWtKg.Split(',')[num]), int.Parse(multiPCSWtGrm.Split(',')[num])
                                     , dts[0].BookingId.ToString()
-                                    , decimal.Parse(multiPCSWtKg.Split(',')[num].ToString() + "." + int.Parse(multiPCSWtGrm.Split(',')[num].ToString()).ToString("000")));
+                                    , decimal.Parse(multiPCSWtKg.Split(',')[num] + "." + int.Parse(multiPCSWtGrm.Split(',')[num]).ToString("000")));
 
                             }
                             num++;
@@ -264,13 +264,13 @@ namespace mCourier_WCF
             if (dt.Count > 0)
             {
 
-                if (dt[0].MaxDRSNo.ToString().Length == 0)
+                if (dt[0].MaxDRSNo.Length == 0)
                 {
                     docNo = DateTime.Now.ToFinancialYear() + DateTime.Now.Month.ToString("00") + "00001";
                 }
                 else
                 {
-                    docNo = (long.Parse(dt[0].MaxDRSNo.ToString()) + 1).ToString();
+                    docNo = (long.Parse(dt[0].MaxDRSNo) + 1).ToString();
                 }
                 return "{\"Status\":\"1\",\"DRSNo\":\"" + docNo + "\"}";
             }
@@ -298,13 +298,13 @@ namespace mCourier_WCF
                 List<USP_SEL_MAX_OutForDeliveryNo_Result> dt = objOutFD.selMaxOutForDelivery(prefix);
                 if (dt.Count > 0)
                 {
-                    if (dt[0].MaxDRSNo.ToString().Length == 0)
+                    if (dt[0].MaxDRSNo.Length == 0)
                     {
                         _drsNo = DateTime.Now.ToFinancialYear() + DateTime.Now.Month.ToString("00") + "00001";
                     }
                     else
                     {
-                        _drsNo = (long.Parse(dt[0].MaxDRSNo.ToString()) + 1).ToString();
+                        _drsNo = (long.Parse(dt[0].MaxDRSNo) + 1).ToString();
                     }
                 }
                 else
@@ -337,14 +337,14 @@ namespace mCourier_WCF
             List<USP_CHK_CNote_Incoming_Result> dtCNote = new CNoteMaster_BAL().CHK_CNoteIncoming("", fullCNoteNo.ToNumber(), fullCNoteNo.ToNumber(), true);
             if (dtCNote.Count > 0)
             {
-                prefix = dtCNote[0].Prefix.ToString();
+                prefix = dtCNote[0].Prefix;
                 cNoteNo = fullCNoteNo.ToNumber();
                 fullCNoteNo = prefix + cNoteNo;
             }
 
             OutForDelivery_BAL objOutFD = new OutForDelivery_BAL();
 
-            List<USP_GET_OutForDeliveryMaster_Result> dtt = objOutFD.GET_OutForDelivery(int.Parse(odId.ToString()), 0, ENMOutForDeliveryGetType.GetOutForDeliveryNotInDRS, "-1");
+            List<USP_GET_OutForDeliveryMaster_Result> dtt = objOutFD.GET_OutForDelivery(int.Parse(odId), 0, ENMOutForDeliveryGetType.GetOutForDeliveryNotInDRS, "-1");
             var bal_drDup = dtt.Where(drDup => drDup.FullCNoteNo.ToUpper() == fullCNoteNo.ToUpper() && drDup.ODDId != int.Parse(oddId)).ToList();
             if (bal_drDup.Count > 0)
             {
@@ -363,16 +363,16 @@ namespace mCourier_WCF
             OutForDelivery_BAL objOutFD = new OutForDelivery_BAL();
             for (int i = 0; i < oddid.Split(',').Length; i++)
             {
-                if (oddid.Split(',')[i].ToString().Length != 0)
+                if (oddid.Split(',')[i].Length != 0)
                 {
-                    objOutFD.updateRunSheet(int.Parse(oddid.Split(',')[i].ToString()), delStatus.Split(',')[i].ToString(), actReceiverName.Split(',')[i].ToString()
-                                                                            , recContactNo.Split(',')[i].ToString(), int.Parse(userID), bool.Parse(isLastRec.Split(',')[i].ToString())
-                                                                            , fullCNoteNO.Split(',')[i].ToString());
+                    objOutFD.updateRunSheet(int.Parse(oddid.Split(',')[i]), delStatus.Split(',')[i], actReceiverName.Split(',')[i]
+                                                                            , recContactNo.Split(',')[i], int.Parse(userID), bool.Parse(isLastRec.Split(',')[i])
+                                                                            , fullCNoteNO.Split(',')[i]);
                 }
             }
 
 
-            return "{\"Status\":\"1\",\"DRSDID\":\"" + oddid.ToString() + "\"}";
+            return "{\"Status\":\"1\",\"DRSDID\":\"" + oddid + "\"}";
 
 
         }
@@ -423,14 +423,14 @@ namespace mCourier_WCF
                 }
                 else
                 {
-                    ogmNo = _ogmPrefix + (int.Parse(dt[0].OGMNo.ToString().Replace(_ogmPrefix, "")) + 1).ToString("0000");
+                    ogmNo = _ogmPrefix + (int.Parse(dt[0].OGMNo.Replace(_ogmPrefix, "")) + 1).ToString("0000");
                 }
             }
 
             var ogmId = objOGM.InsertUpdateOGMOutwardMaster(int.Parse(OGMMId), outTypeId
                                                     , ogmNo, Convert.ToDateTime(outwardDate)
                                                     , outModeId, int.Parse(forwardedId)
-                                                    , otc, isPrime == "1" ? true : false
+                                                    , otc, isPrime == "1"
                                                     , remarks, int.Parse(userID), int.Parse(stateId)
                                                     , decimal.Parse(totalWt) / 1000, int.Parse(totalPcs), doxType);
 
@@ -442,10 +442,10 @@ namespace mCourier_WCF
         public string UpdateOGMOutwardIsConfirm(string OgmId, string IsConfirm)
         {
             Outward_BAL objOGM = new Outward_BAL();
-            objOGM.UpdateOGMOutwardIsConfirm(int.Parse(OgmId.ToString()), IsConfirm == "1" ? true : false);
+            objOGM.UpdateOGMOutwardIsConfirm(int.Parse(OgmId), IsConfirm == "1");
 
 
-            return "{\"Status\":\"1\",\"OGMMID\":\"" + OgmId.ToString() + "\"}";
+            return "{\"Status\":\"1\",\"OGMMID\":\"" + OgmId + "\"}";
 
         }
         public string OgmOutwardPrint(string OgmId)
@@ -466,7 +466,7 @@ namespace mCourier_WCF
         {
             Outward_BAL objOGM = new Outward_BAL();
             objOGM.UpdateOGMOutwardWTPcs(long.Parse(OgmId), decimal.Parse(TotWt) / 1000, int.Parse(TotPcs), int.Parse(UserId));
-            return "{\"Status\":\"1\",\"OGMMID\":\"" + OgmId.ToString() + "\"}";
+            return "{\"Status\":\"1\",\"OGMMID\":\"" + OgmId + "\"}";
 
 
         }
@@ -489,7 +489,7 @@ namespace mCourier_WCF
         {
             Outward_BAL objOGM = new Outward_BAL();
             objOGM.UpdateLocalOutwardWTPcs(long.Parse(LOMId), int.Parse(TotWt), int.Parse(TotPcs), int.Parse(UserId));
-            return "{\"Status\":\"1\",\"LOMID\":\"" + LOMId.ToString() + "\"}";
+            return "{\"Status\":\"1\",\"LOMID\":\"" + LOMId + "\"}";
 
 
         }
@@ -555,7 +555,7 @@ namespace mCourier_WCF
             }
             else
             {
-                ogmNo = _ogmPrefix + (int.Parse(dt[0].OGMNo.ToString().Replace(_ogmPrefix, "")) + 1).ToString("0000");
+                ogmNo = _ogmPrefix + (int.Parse(dt[0].OGMNo.Replace(_ogmPrefix, "")) + 1).ToString("0000");
                 return "{\"Status\":\"1\",\"OgmNo\":\"" + ogmNo + "\"}";
             }
 

@@ -67,9 +67,9 @@ namespace mCourier_WCF
                 {
                 }
                 //we have to valid client as well as branch
-                if (clientId.ToString() != "0")
+                if (clientId != "0")
                 {
-                    if (new ClientMaster_BAL().GET_Client(0, 0).Where(d => d.BranchID == int.Parse(branchId) || d.BranchID == 0 || d.BranchID == null).ToList().Where(d => d.ClientID == int.Parse(clientId.ToString())).ToList().Count == 0)
+                    if (new ClientMaster_BAL().GET_Client(0, 0).Where(d => d.BranchID == int.Parse(branchId) || d.BranchID == 0 || d.BranchID == null).ToList().Where(d => d.ClientID == int.Parse(clientId)).ToList().Count == 0)
                     {
                         return "{\"Status\":\"0\",\"Error\":\"You can not book this from Normal Booking.Plase use Fast Booking.\"}";
                     }
@@ -138,13 +138,13 @@ namespace mCourier_WCF
             }
             int customerbranchid = 0;
             int fromstateid = 0;
-            var dtb = new BranchMaster_BAL().GET_Branch(int.Parse(branchId.ToString()), 0, 0, 0, 0, 0);
+            var dtb = new BranchMaster_BAL().GET_Branch(int.Parse(branchId), 0, 0, 0, 0, 0);
             if (dtb.Count > 0)
             {
                 fromstateid = dtb[0].StateId.Value;
                 if (dtb[0].SubBranchId.Value == 0)
                 {
-                    customerbranchid = int.Parse(branchId.ToString());
+                    customerbranchid = int.Parse(branchId);
                 }
                 else
                 {
@@ -183,14 +183,14 @@ namespace mCourier_WCF
                             switch (d.DestinationType)
                             {
                                 case "STATE":
-                                    return d.DestId == int.Parse(_dtSt[0].StateId.Value.ToString());
+                                    return d.DestId == _dtSt[0].StateId.Value;
                                 default:
                                     return false;
                             }
                         }).ToList();
                         if (_dtFilter.Count == 0)
                         {
-                            if (fromstateid.ToString() != _dtSt[0].StateId.Value.ToString())
+                            if (fromstateid != _dtSt[0].StateId.Value)
                             {
                                 _dtFilter = _dtQ.Where(d =>
                                 {
@@ -224,7 +224,7 @@ namespace mCourier_WCF
                         int _durationCount = 0;
                         decimal.TryParse(bookingAmount, out _originalAmount);
                         decimal.TryParse(chWt, out _chWt);
-                        if (_dtFilter[0].RateType.ToString() == "GRAM")
+                        if (_dtFilter[0].RateType == "GRAM")
                         {
                             _dtFilter = _dtFilter.Where(d => d.EndWt.Value <= _chWt * 1000 || (d.StartWt.Value <= _chWt * 1000 && d.EndWt.Value >= _chWt * 1000)).OrderBy(d => d.StartWt).ToList();
                             foreach (var _dr in _dtFilter)
@@ -234,12 +234,12 @@ namespace mCourier_WCF
                                 {
                                     if (_dr.EndWt >= (_chWt * 1000))
                                     {
-                                        _durationCount = int.Parse(Math.Ceiling((_chWt * 1000 - _dr.StartWt.Value) / _dr.SlabWt.Value).ToString());
+                                        _durationCount = (int)Math.Ceiling((_chWt * 1000 - _dr.StartWt.Value) / _dr.SlabWt.Value);
                                         rate = rate + (_dr.Rate.Value * _durationCount);
                                     }
                                     else
                                     {
-                                        _durationCount = int.Parse(Math.Ceiling(((_dr.EndWt.Value - _dr.StartWt.Value) / _dr.SlabWt.Value)).ToString());
+                                        _durationCount = (int)Math.Ceiling((_dr.EndWt.Value - _dr.StartWt.Value) / _dr.SlabWt.Value);
                                         rate = rate + (_dr.Rate.Value * _durationCount);
                                     }
                                 }
@@ -259,12 +259,12 @@ namespace mCourier_WCF
                                 {
                                     if (_dr.EndWt >= (_chWt))
                                     {
-                                        _durationCount = int.Parse(Math.Ceiling((_chWt - _dr.StartWt.Value) / _dr.SlabWt.Value).ToString());
+                                        _durationCount = (int)Math.Ceiling((_chWt - _dr.StartWt.Value) / _dr.SlabWt.Value);
                                         rate = rate + (_dr.Rate.Value * _durationCount);
                                     }
                                     else
                                     {
-                                        _durationCount = int.Parse(Math.Ceiling(((_dr.EndWt.Value - _dr.StartWt.Value) / _dr.SlabWt.Value)).ToString());
+                                        _durationCount = (int)Math.Ceiling((_dr.EndWt.Value - _dr.StartWt.Value) / _dr.SlabWt.Value);
                                         rate = rate + (_dr.Rate.Value * _durationCount);
                                     }
                                 }
@@ -282,7 +282,7 @@ namespace mCourier_WCF
                 }
             }
 
-            if (_objBookBal.InsertUpdateBooking(-1, "", DateTime.Now, int.Parse(productId.ToString()), prefix, prefix.ToUpper() + fullCNoteNO.ToNumber(), (cNoteNo.ToNumber()), int.Parse(clientId.ToString()), (int.Parse(SBBranchId) > 0 ? int.Parse(SBBranchId) : int.Parse(branchId)), bookingMode, typeId, bookingImage, "NO", "", consignorName, consignorAddress, consignorMobile, "", consigneeName, consigneeAddress, consigneeMobile, (destination.Length > 0 ? int.Parse(destination.ToString()) : 0), (wtKgs.Length > 0 ? int.Parse(wtKgs.ToString()) : 0), (wtGrm.Length > 0 ? int.Parse(wtGrm.ToString()) : 0), (pcs.Length > 0 ? int.Parse(pcs.ToString()) : 1), false, "", 0, "", _orgAmt, 0, _orgigst, _orgNet, remarks, int.Parse(userId), int.Parse(stateId), "", int.Parse(chWt.Split('.')[0].ToString()), int.Parse(chWt.Split('.')[1].PadRight(3, '0').Substring(0, 3)), "Booking APK", refNo, 18M, (int.Parse(SBBranchId) > 0 ? int.Parse(branchId) : 0), 0, int.Parse(areaId.ToString()), pincode, 0, ""))
+            if (_objBookBal.InsertUpdateBooking(-1, "", DateTime.Now, int.Parse(productId), prefix, prefix.ToUpper() + fullCNoteNO.ToNumber(), (cNoteNo.ToNumber()), int.Parse(clientId), (int.Parse(SBBranchId) > 0 ? int.Parse(SBBranchId) : int.Parse(branchId)), bookingMode, typeId, bookingImage, "NO", "", consignorName, consignorAddress, consignorMobile, "", consigneeName, consigneeAddress, consigneeMobile, (destination.Length > 0 ? int.Parse(destination) : 0), (wtKgs.Length > 0 ? int.Parse(wtKgs) : 0), (wtGrm.Length > 0 ? int.Parse(wtGrm) : 0), (pcs.Length > 0 ? int.Parse(pcs) : 1), false, "", 0, "", _orgAmt, 0, _orgigst, _orgNet, remarks, int.Parse(userId), int.Parse(stateId), "", int.Parse(chWt.Split('.')[0]), int.Parse(chWt.Split('.')[1].PadRight(3, '0').Substring(0, 3)), "Booking APK", refNo, 18M, (int.Parse(SBBranchId) > 0 ? int.Parse(branchId) : 0), 0, int.Parse(areaId), pincode, 0, ""))
             {
                 var d = _objBookBal.getBookingByCNoteNo(prefix.ToUpper() + cNoteNo.ToNumber());
                 if (d.Count > 0)
@@ -292,7 +292,7 @@ namespace mCourier_WCF
                     {
                         if (_p.Trim().Length > 0)
                         {
-                            _objBookBal.saveBookingDetails(0, d[0].BookingId, _p, int.Parse(multiPCSWtKg.Split(',')[_cnt].ToString()), int.Parse(multiPCSWtGrm.Split(',')[_cnt].ToString()), d[0].BookingId.ToString(), decimal.Parse(multiPCSWtKg.Split(',')[_cnt].ToString() + "." + int.Parse(multiPCSWtGrm.Split(',')[_cnt].ToString()).ToString("000")));
+                            _objBookBal.saveBookingDetails(0, d[0].BookingId, _p, int.Parse(multiPCSWtKg.Split(',')[_cnt]), int.Parse(multiPCSWtGrm.Split(',')[_cnt]), d[0].BookingId.ToString(), decimal.Parse(multiPCSWtKg.Split(',')[_cnt] + "." + int.Parse(multiPCSWtGrm.Split(',')[_cnt]).ToString("000")));
                         }
                         _cnt = _cnt + 1;
                     }

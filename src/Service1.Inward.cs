@@ -30,11 +30,11 @@ namespace mCourier_WCF
                 }
                 else
                 {
-                    inwardNo = (long.Parse(lstLIMNo[0].InwardNo.ToString()) + 1).ToString();
+                    inwardNo = (long.Parse(lstLIMNo[0].InwardNo) + 1).ToString();
                 }
             }
             long lgLIMId = objInward.InsertUpdateLocalInwardMaster(int.Parse(limId), inwardType, inwardNo, Convert.ToDateTime(inwarddate), int.Parse(receivedBy), int.Parse(receivedFromId), int.Parse(TotalWeightKgs), int.Parse(totalWeightGms),
-                                                                  int.Parse(totalNoOfPcs), remarks, (isOutBase == "Y" ? true : false), int.Parse(userID));
+                                                                  int.Parse(totalNoOfPcs), remarks, isOutBase == "Y", int.Parse(userID));
             
             return "{\"Status\":\"1\",\"LIMID\":\"" + lgLIMId.ToString() + "\"}";
         }
@@ -47,7 +47,7 @@ namespace mCourier_WCF
             List<USP_CHK_CNote_Incoming_Result> lstCNoteChk = new CNoteMaster_BAL().CHK_CNoteIncoming("", fullCNoteNo.ToNumber(),fullCNoteNo.ToNumber(), true);
             if (lstCNoteChk.Count > 0)
             {
-                prefix = lstCNoteChk[0].Prefix.ToString();
+                prefix = lstCNoteChk[0].Prefix;
                 awbNo = fullCNoteNo.ToNumber();
                 fullCNoteNo = prefix + awbNo;
             }
@@ -67,8 +67,8 @@ namespace mCourier_WCF
                 weightGms = "50";
             }
 
-            var cnIncome = objInward.GET_LocalInward(int.Parse(limId.ToString()), 0, false);
-            var dupChk = (from drDup in cnIncome where drDup.FullCNoteNo.ToUpper() == fullCNoteNo.ToUpper() && drDup.LIDId != int.Parse(lidId.ToString()) select drDup).ToList();
+            var cnIncome = objInward.GET_LocalInward(int.Parse(limId), 0, false);
+            var dupChk = (from drDup in cnIncome where drDup.FullCNoteNo.ToUpper() == fullCNoteNo.ToUpper() && drDup.LIDId != int.Parse(lidId) select drDup).ToList();
             if (dupChk.Count > 0)
             {
                 return "{\"Status\":\"0\",\"Error\":\"Duplicate Entry not allowed.\"}";
@@ -84,7 +84,7 @@ namespace mCourier_WCF
         public string UpdateLocalInwardWTPcs(string LIMId, string TotWt, string TotPcs, string UserId)
         {       Inward_BAL objInward = new Inward_BAL();
                 objInward.UpdateLocalInwardWTPcs(long.Parse(LIMId), int.Parse(TotWt), int.Parse(TotPcs), int.Parse(UserId));
-                return "{\"Status\":\"1\",\"LIMID\":\"" + LIMId.ToString() + "\"}";
+                return "{\"Status\":\"1\",\"LIMID\":\"" + LIMId + "\"}";
            
         }
 
@@ -119,13 +119,13 @@ namespace mCourier_WCF
                 string strWtGrm = "0";
                 string strPcs = "";
                 strPId = lstCNChk[0].ProductId.Value.ToString();
-                strPref = lstCNChk[0].Prefix.ToString();
+                strPref = lstCNChk[0].Prefix;
                 ProductMaster_BAL objProduct = new ProductMaster_BAL();
                 List<USP_GET_ProductMaster_Result> lstProduct = objProduct.GET_Product(lstCNChk[0].ProductId.Value);
                 if (lstProduct.Count > 0)
                 {
                     strPName = lstProduct[0].ProductName;
-                    if (lstProduct[0].ProductName.ToString().ToLower() == "sheet" || lstProduct[0].ProductName.ToString().ToLower() == "bag")
+                    if (lstProduct[0].ProductName.ToLower() == "sheet" || lstProduct[0].ProductName.ToLower() == "bag")
                     {
                         return "{\"Status\":\"0\",\"Error\":\"Invalid Product " + lstProduct[0].ProductName + "\"}";
                     }
@@ -243,7 +243,7 @@ namespace mCourier_WCF
                 List<USP_SEL_CNoteForOutForDelivery_Result> lstCHKBack = new OutForDelivery_BAL().selCNoteForOutForDelivery(CNoteNo);
                 if (lstCHKBack.Count > 0)
                 {
-                    if (InwardType.ToLower() != lstCHKBack[0].OutwardTypeId.ToString().ToLower())
+                    if (InwardType.ToLower() != lstCHKBack[0].OutwardTypeId.ToLower())
                     {
                         return "{\"Status\":\"0\",\"Error\":\"In " + InwardType + " " + CNoteNo + " is not allowed.\"}";
                     }
@@ -299,8 +299,8 @@ namespace mCourier_WCF
         {
           
                 Inward_BAL objInward = new Inward_BAL();
-                objInward.UpdateLocalInwardIsConfirm(int.Parse(limId), (isConfirm == "Y" ? true : false));
-                return "{\"Status\":\"1\",\"LIMID\":\"" + limId.ToString() + "\"}";
+                objInward.UpdateLocalInwardIsConfirm(int.Parse(limId), isConfirm == "Y");
+                return "{\"Status\":\"1\",\"LIMID\":\"" + limId + "\"}";
                
            
         }
@@ -421,7 +421,7 @@ namespace mCourier_WCF
         public string SelPendingOGMInward(string ogmNo, string cnoteno, string forwardedto, string outwardType, string isReceived)
         {
             Inward_BAL objInward = new Inward_BAL();
-            List<USP_SEL_PND_OGMInwardByOGMOutNo_Result> lstOGMInward = objInward.selPendingOGMInwardByOGMOutNo(ogmNo, cnoteno, int.Parse(forwardedto), outwardType, (isReceived == "Y" ? true : false));
+            List<USP_SEL_PND_OGMInwardByOGMOutNo_Result> lstOGMInward = objInward.selPendingOGMInwardByOGMOutNo(ogmNo, cnoteno, int.Parse(forwardedto), outwardType, isReceived == "Y");
             if (lstOGMInward.Count > 0)
             {
                 string strJSON = JsonConvert.SerializeObject(lstOGMInward);
@@ -446,7 +446,7 @@ namespace mCourier_WCF
             List<USP_CHK_CNote_Incoming_Result> lstCNoteChk = new CNoteMaster_BAL().CHK_CNoteIncoming("", fullCNoteNo.ToNumber(),fullCNoteNo.ToNumber(), true);
             if (lstCNoteChk.Count > 0)
             {
-                prefix = lstCNoteChk[0].Prefix.ToString();
+                prefix = lstCNoteChk[0].Prefix;
                 cNoteNo = fullCNoteNo.ToNumber();
                 fullCNoteNo = prefix + cNoteNo;
             }

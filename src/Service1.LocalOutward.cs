@@ -13,7 +13,7 @@ namespace mCourier_WCF
 
         public string selProduct(string cNoteNo)
         {
-            List<USP_CHK_CNote_Incoming_Result> drCNoteChk = new CNoteMaster_BAL().CHK_CNoteIncoming("", cNoteNo.ToString().ToNumber(), cNoteNo.ToString().ToNumber(), true);
+            List<USP_CHK_CNote_Incoming_Result> drCNoteChk = new CNoteMaster_BAL().CHK_CNoteIncoming("", cNoteNo.ToNumber(), cNoteNo.ToNumber(), true);
             if (drCNoteChk.Count > 0)
             {
                 ProductMaster_BAL objProduct = new ProductMaster_BAL();
@@ -24,9 +24,9 @@ namespace mCourier_WCF
                 if (productData.Count > 0)
                 {
 
-                    if (productData[0].ProductName.ToString().ToLower() == "sheet" ||
-                       productData[0].ProductName.ToString().ToLower() == "multi" ||
-                       productData[0].ProductName.ToString().ToLower() == "bag" || productData[0].ProductName.ToString().ToLower() == "topay")
+                    if (productData[0].ProductName.ToLower() == "sheet" ||
+                       productData[0].ProductName.ToLower() == "multi" ||
+                       productData[0].ProductName.ToLower() == "bag" || productData[0].ProductName.ToLower() == "topay")
                     {
                         return "{\"Status\":\"0\",\"Error\":\"Invalid Product.\"}";
                     }
@@ -88,7 +88,7 @@ namespace mCourier_WCF
             }
             else
             {
-                return "{\"Status\":\"1\",\"MNo\":\"" + (long.Parse(Manifest[0].ManifestNo.ToString()) + 1).ToString() + "\"}";
+                return "{\"Status\":\"1\",\"MNo\":\"" + (long.Parse(Manifest[0].ManifestNo) + 1).ToString() + "\"}";
             }
         }
 
@@ -108,7 +108,7 @@ namespace mCourier_WCF
                     }
                     else
                     {
-                        manifestNo = (long.Parse(Manifest[0].ManifestNo.ToString()) + 1).ToString();
+                        manifestNo = (long.Parse(Manifest[0].ManifestNo) + 1).ToString();
                     }
                 }
 
@@ -117,7 +117,7 @@ namespace mCourier_WCF
 
                 long lomm = objOutward.InsertUpdateLocalOutwardMaster(int.Parse(lomId), int.Parse(branchID), outType, manifestNo, int.Parse(forwardTo),
                                deliveryBoyName, Convert.ToDateTime(outwarddate), int.Parse(TotalWeightKgs), int.Parse(totalWeightGms), int.Parse(totalNoOfPcs), remarks,
-                               isPrint == "Y" ? true : false, int.Parse(userID), int.Parse(stateId));
+                               isPrint == "Y", int.Parse(userID), int.Parse(stateId));
                 return "{\"Status\":\"1\",\"LOMID\":\"" + lomm.ToString() + "\"}";
             }
             catch (Exception)
@@ -135,7 +135,7 @@ namespace mCourier_WCF
                 List<USP_CHK_CNote_Incoming_Result> drCNoteChk = new CNoteMaster_BAL().CHK_CNoteIncoming("", fullCNoteNo.ToNumber(), fullCNoteNo.ToNumber(), true);
                 if (drCNoteChk.Count > 0)
                 {
-                    prefix = drCNoteChk[0].Prefix.ToString();
+                    prefix = drCNoteChk[0].Prefix;
                     awbNo = fullCNoteNo.ToNumber();
                     fullCNoteNo = prefix + awbNo;
                 }
@@ -156,13 +156,13 @@ namespace mCourier_WCF
                 }
 
                 Outward_BAL objOutward = new Outward_BAL();
-                if (objOutward.GET_LocalOutward(int.Parse(lomId.ToString()), 0, false).Where(drDup => drDup.FullCNoteNo.ToUpper() == fullCNoteNo.ToUpper() && drDup.LODId != int.Parse(lodId.ToString())).ToList().Count > 0)
+                if (objOutward.GET_LocalOutward(int.Parse(lomId), 0, false).Where(drDup => drDup.FullCNoteNo.ToUpper() == fullCNoteNo.ToUpper() && drDup.LODId != int.Parse(lodId)).ToList().Count > 0)
                 {
                     return "{\"Status\":\"0\",\"Error\":\"Duplicate Entry not allowed.\"}";
                 }
 
                 objOutward.InsertUpdateLocalOutwardDetails(int.Parse(lodId), int.Parse(lomId), int.Parse(pId), prefix, fullCNoteNo, awbNo, masterCNoteNo, int.Parse(weightKgs),
-                                                           int.Parse(weightGms), int.Parse(noOfPcs), remarks, isReceived == "Y" ? true : false, int.Parse(userID), 0);
+                                                           int.Parse(weightGms), int.Parse(noOfPcs), remarks, isReceived == "Y", int.Parse(userID), 0);
                 return "{\"Status\":\"1\",\"Error\":\"CNote saved.\"}";
             }
             catch (Exception)
@@ -180,7 +180,7 @@ namespace mCourier_WCF
                 List<USP_CHK_CNote_Incoming_Result> drCNoteChk = new CNoteMaster_BAL().CHK_CNoteIncoming("", fullCNoteNo.ToNumber(), fullCNoteNo.ToNumber(), true);
                 if (drCNoteChk.Count > 0)
                 {
-                    prefix = drCNoteChk[0].Prefix.ToString();
+                    prefix = drCNoteChk[0].Prefix;
                     awbNo = fullCNoteNo.ToNumber();
                     fullCNoteNo = prefix + awbNo;
                 }
@@ -201,13 +201,13 @@ namespace mCourier_WCF
                 }
 
                 Outward_BAL objOutward = new Outward_BAL();
-                if (objOutward.GET_LocalOutward(int.Parse(lomId.ToString()), 0, false).Where(drDup => drDup.FullCNoteNo.ToUpper() == fullCNoteNo.ToUpper() && drDup.LODId != int.Parse(lodId.ToString())).ToList().Count > 0)
+                if (objOutward.GET_LocalOutward(int.Parse(lomId), 0, false).Where(drDup => drDup.FullCNoteNo.ToUpper() == fullCNoteNo.ToUpper() && drDup.LODId != int.Parse(lodId)).ToList().Count > 0)
                 {
                     return "{\"Status\":\"0\",\"Error\":\"Duplicate Entry not allowed.\"}";
                 }
 
                 objOutward.InsertUpdateLocalOutwardDetails(int.Parse(lodId), int.Parse(lomId), int.Parse(pId), prefix, fullCNoteNo, awbNo, masterCNoteNo, int.Parse(weightKgs),
-                                                           int.Parse(weightGms), int.Parse(noOfPcs), remarks, isReceived == "Y" ? true : false, int.Parse(userID), int.Parse(DestinationId));
+                                                           int.Parse(weightGms), int.Parse(noOfPcs), remarks, isReceived == "Y", int.Parse(userID), int.Parse(DestinationId));
                 return "{\"Status\":\"1\",\"Error\":\"CNote saved.\"}";
             }
             catch (Exception)
@@ -221,8 +221,8 @@ namespace mCourier_WCF
             try
             {
 
-                new Outward_BAL().UpdateLocalOutwardIsConfirm(int.Parse(lomId), isConfirm == "Y" ? true : false);
-                return "{\"Status\":\"1\",\"LOMID\":\"" + lomId.ToString() + "\"}";
+                new Outward_BAL().UpdateLocalOutwardIsConfirm(int.Parse(lomId), isConfirm == "Y");
+                return "{\"Status\":\"1\",\"LOMID\":\"" + lomId + "\"}";
             }
             catch (Exception)
             {
@@ -253,14 +253,14 @@ namespace mCourier_WCF
             if (drCNoteChk.Count > 0)
             {
                 productId = drCNoteChk[0].ProductId.Value.ToString();
-                prefix = drCNoteChk[0].Prefix.ToString();
+                prefix = drCNoteChk[0].Prefix;
                 List<USP_GET_ProductMaster_Result> product = new ProductMaster_BAL().GET_Product(drCNoteChk[0].ProductId.Value);
                 if (product.Count > 0)
                 {
 
                     productName = product[0].ProductName;
 
-                    if (product[0].ProductName.ToString().ToLower() == "sheet" || product[0].ProductName.ToString().ToLower() == "bag")
+                    if (product[0].ProductName.ToLower() == "sheet" || product[0].ProductName.ToLower() == "bag")
                     {
                         return "{\"Status\":\"0\",\"Error\":\"Invalid Product. " + product[0].ProductName + "\"}";
                     }
@@ -351,7 +351,7 @@ namespace mCourier_WCF
 
                     }
 
-                    if (product[0].ProductName.ToString().ToUpper() != "DOCUMENT" && product[0].ProductName.ToString().ToUpper() != "ASSOCIATEP" && cid != int.Parse(CityID))
+                    if (product[0].ProductName.ToUpper() != "DOCUMENT" && product[0].ProductName.ToUpper() != "ASSOCIATEP" && cid != int.Parse(CityID))
                     {
                         BranchMaster_BAL objBranch = new BranchMaster_BAL();
                         Inward_BAL objInward = new Inward_BAL();
@@ -381,7 +381,7 @@ namespace mCourier_WCF
                 List<USP_SEL_CNoteForOutForDelivery_Result> drOFD = new OutForDelivery_BAL().selCNoteForOutForDelivery(CNoteNo);
                 if (drOFD.Count > 0)
                 {
-                    if (OutwardType.ToLower() != drOFD[0].OutwardTypeId.ToString().ToLower())
+                    if (OutwardType.ToLower() != drOFD[0].OutwardTypeId.ToLower())
                     {
                         return "{\"Status\":\"0\",\"Error\":\"In " + OutwardType.ToUpper() + " " + drOFD[0].OutwardTypeId.ToString() + " is not allowed.\"}";
                     }
@@ -465,7 +465,7 @@ namespace mCourier_WCF
             }
             else
             {
-                return "{\"Status\":\"1\",\"MNo\":\"" + (long.Parse(outward[0].InwardNo.ToString()) + 1).ToString() + "\"}";
+                return "{\"Status\":\"1\",\"MNo\":\"" + (long.Parse(outward[0].InwardNo) + 1).ToString() + "\"}";
             }
         }
         #endregion

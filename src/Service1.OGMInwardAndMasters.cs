@@ -43,7 +43,7 @@ namespace mCourier_WCF
                 List<USP_SEL_PND_OGMInwardByOGMOutNo_Result> dtOgm = objInwardBal.selPendingOGMInwardByOGMOutNo(dtbCnote[0].OGMNo, "", int.Parse(branchId), InwardType, false);
                 if (dtOgm.Count > 0)
                 {
-                    if (dtOgm[0].OutwardTypeId.ToString().ToLower() == "parcel")
+                    if (dtOgm[0].OutwardTypeId.ToLower() == "parcel")
                     {
                         BranchMaster_BAL objBranchMaster = new BranchMaster_BAL();
                         List<USP_GET_BranchMaster_Result> dtBranch = objBranchMaster.GET_Branch(dtOgm[0].BranchId.Value, 0, 0, 0, 0, 0);
@@ -75,7 +75,7 @@ namespace mCourier_WCF
                     List<USP_SEL_PND_OGMInwardByOGMOutNo_Result> isCNoteBagged = dtOgm.Where(d => d.PCNote == CNoteNo.ToNumber()).ToList();
                     if (isCNoteBagged.Count > 0)
                     {
-                        if (isCNoteBagged[0].ProductName.ToString().ToLower() == "multi")
+                        if (isCNoteBagged[0].ProductName.ToLower() == "multi")
                         {
                             List<USP_SEL_BookingDetailsByCNote_MultiPcs_Result> bookingDetailsByCNote = new Booking_BAL().selBookingDetailsByCNoteMultiPcs(isCNoteBagged[0].Prefix + CNoteNo.ToNumber());                            
                             if (bookingDetailsByCNote.Count > 0)
@@ -109,7 +109,7 @@ namespace mCourier_WCF
                         List<USP_CHK_CNote_Incoming_Result> dt = new CNoteMaster_BAL().CHK_CNoteIncoming("", CNoteNo.ToNumber(), CNoteNo.ToNumber(), true);
                         if (dt.Count > 0)
                         {
-                            prefix = dt[0].Prefix.ToString();
+                            prefix = dt[0].Prefix;
                             List<USP_GET_ProductMaster_Result> dtProduct = new ProductMaster_BAL().GET_Product((int)dt[0].ProductId);
                             if (dtProduct.Count > 0)
                             {
@@ -124,7 +124,7 @@ namespace mCourier_WCF
                             wtgms = isCNoteBagged[0].WtGrm.Value.ToString();
                             pcs = isCNoteBagged[0].NoOfPcs.ToString();
                         }
-                        OGMNumber = dtOgm[0].OGMNo.ToString();
+                        OGMNumber = dtOgm[0].OGMNo;
                         OutType = dtOgm[0].OutwardTypeId.ToString();
                         OutDate = dtOgm[0].OutwardDate.Value.ToString("dd-MMM-yyyy HH:mm");
                         OTC = dtOgm[0].OTC.ToString();
@@ -137,7 +137,7 @@ namespace mCourier_WCF
                         {
                             pcs = "1";
                         }
-                        return "{\"Status\":\"1\",\"Pcs\":\"" + pcs + "\",\"WtKgs\":\"" + wtkgs + "\",\"WtGms\":\"" + int.Parse(wtgms).ToString("000") + "\",\"BookingId\":\"0\",\"MasterCNoteNo\":\"" + MasterCNoteWithPrefix + "\",\"PId\":\"" + productId + "\",\"DestinationId\":\"" + destinationId.ToString() + "\",\"PName\":\"" + PName + "\",\"OGMNO\" :\"" + OGMNumber + "\",\"OutType\":\"" + OutType + "\",\"OutDate\":\"" + OutDate + "\",\"OTC\":\"" + OTC + "\",\"OutMode\":\"" + OutMode + "\",\"Origin\":\"" + originName + "\",\"CityName\":\"" + destinationName + "\",\"BagNo\":\"" + bagNo + "\"}";
+                        return "{\"Status\":\"1\",\"Pcs\":\"" + pcs + "\",\"WtKgs\":\"" + wtkgs + "\",\"WtGms\":\"" + int.Parse(wtgms).ToString("000") + "\",\"BookingId\":\"0\",\"MasterCNoteNo\":\"" + MasterCNoteWithPrefix + "\",\"PId\":\"" + productId + "\",\"DestinationId\":\"" + destinationId + "\",\"PName\":\"" + PName + "\",\"OGMNO\" :\"" + OGMNumber + "\",\"OutType\":\"" + OutType + "\",\"OutDate\":\"" + OutDate + "\",\"OTC\":\"" + OTC + "\",\"OutMode\":\"" + OutMode + "\",\"Origin\":\"" + originName + "\",\"CityName\":\"" + destinationName + "\",\"BagNo\":\"" + bagNo + "\"}";
 
                     }
                     return "{\"Status\":\"0\",\"Error\":\"" + msg + "\"}";
@@ -160,7 +160,7 @@ namespace mCourier_WCF
             List<USP_GET_ProductMaster_Result> dtProduct1 = null;
             if (dtCheckCNote.Count > 0)
             {
-                prefix = dtCheckCNote[0].Prefix.ToString();
+                prefix = dtCheckCNote[0].Prefix;
 
                 dtProduct1 = objProductMaster.GET_Product((int)dtCheckCNote[0].ProductId);
                 if (dtProduct1.Count > 0)
@@ -274,7 +274,7 @@ namespace mCourier_WCF
             {
                 return "{\"Status\":\"0\",\"Error\":\"Origin not found.\"}";
             }
-            return "{\"Status\":\"1\",\"Pcs\":\"" + pcs + "\",\"WtKgs\":\"" + wtkgs + "\",\"WtGms\":\"" + int.Parse(wtgms).ToString("000") + "\",\"BookingId\":\"0\",\"MasterCNoteNo\":\"" + MasterCNoteWithPrefix + "\",\"PId\":\"" + productId + "\",\"DestinationId\":\"" + destinationId.ToString() + "\",\"PName\":\"" + PName + "\",\"OGMNO\":\"0" + "\",\"OriginId\":\"" + originId + "\",\"Prefix\":\"" + prefix + "\"}";
+            return "{\"Status\":\"1\",\"Pcs\":\"" + pcs + "\",\"WtKgs\":\"" + wtkgs + "\",\"WtGms\":\"" + int.Parse(wtgms).ToString("000") + "\",\"BookingId\":\"0\",\"MasterCNoteNo\":\"" + MasterCNoteWithPrefix + "\",\"PId\":\"" + productId + "\",\"DestinationId\":\"" + destinationId + "\",\"PName\":\"" + PName + "\",\"OGMNO\":\"0" + "\",\"OriginId\":\"" + originId + "\",\"Prefix\":\"" + prefix + "\"}";
         }
 
         public string DeleteBookingDetails(string BDId)
@@ -301,7 +301,7 @@ namespace mCourier_WCF
             List<USP_CHK_CNote_Incoming_Result> dtCheckCNote = new CNoteMaster_BAL().CHK_CNoteIncoming("", fullCNoteNo.ToNumber(), fullCNoteNo.ToNumber(), true);
             if (dtCheckCNote.Count > 0)
             {
-                prefix = dtCheckCNote[0].Prefix.ToString();
+                prefix = dtCheckCNote[0].Prefix;
                 cNoteNo = fullCNoteNo.ToNumber();
                 fullCNoteNo = prefix + cNoteNo;
             }
@@ -336,13 +336,13 @@ namespace mCourier_WCF
 
         public string selMultiProduct(string cNoteNo)
         {
-            List<USP_CHK_CNote_Incoming_Result> dtBkProduct = new CNoteMaster_BAL().CHK_CNoteIncoming("", cNoteNo.ToString().ToNumber(), cNoteNo.ToString().ToNumber(), true);
+            List<USP_CHK_CNote_Incoming_Result> dtBkProduct = new CNoteMaster_BAL().CHK_CNoteIncoming("", cNoteNo.ToNumber(), cNoteNo.ToNumber(), true);
             if (dtBkProduct.Count > 0)
             {
                 List<USP_GET_ProductMaster_Result> dtProductName = new ProductMaster_BAL().GET_Product((int)dtBkProduct[0].ProductId);
                 if (dtProductName.Count > 0)
                 {
-                    if (dtProductName[0].ProductName.ToString().ToLower() != "multi" && dtProductName[0].ProductName.ToString().ToLower() != "parcel")
+                    if (dtProductName[0].ProductName.ToLower() != "multi" && dtProductName[0].ProductName.ToLower() != "parcel")
                     {
                         return "{\"Status\":\"0\",\"Error\":\"Invalid Product\"}";
                     }
@@ -374,7 +374,7 @@ namespace mCourier_WCF
                 string dbAllot = "{\"Status\":\"0\",\"Error\":\"No Allotment Found.\"}";
 
                 //Branch Allotment
-                List<USP_CHK_CNote_AlloteBranch_Result> dtBranch = objCNoteMaster.CHK_CNoteAlloteBranch("", cNoteNo.ToString().ToNumber(), cNoteNo.ToNumber());
+                List<USP_CHK_CNote_AlloteBranch_Result> dtBranch = objCNoteMaster.CHK_CNoteAlloteBranch("", cNoteNo.ToNumber(), cNoteNo.ToNumber());
                 if (dtBranch.Count > 0)
                 {
                     List<USP_GET_BranchMaster_Result> dtBranchName = objBranchMaster.GET_Branch((int)dtBranch[0].BranchId, 0, 0, 0, 0, 0);
@@ -405,9 +405,9 @@ namespace mCourier_WCF
                 WriteErrorLog(ex.Message);
                 if (ex.InnerException != null)
                 {
-                    WriteErrorLog(ex.InnerException.Message.ToString());
+                    WriteErrorLog(ex.InnerException.Message);
                 }
-                WriteErrorLog(ex.StackTrace.ToString());
+                WriteErrorLog(ex.StackTrace);
 
                 return "{\"Status\":\"0\",\"Error\":\"No Allotment Found.\"}";
             }

@@ -16,18 +16,18 @@ namespace mCourier_WCF
         public string InsertUpdateOGMOutwardDetails(string OGMDId, string OGMMId, string pId, string prefix, string fullCNoteNo, string bagNo, string bagType, string cNoteNo, string weightKgs, string weightGms, string noOfPcs, string remarks, string isReceived, string userID, string destination)
         {
             Outward_BAL BALOutward = new Outward_BAL();
-            List<USP_GET_OGMOutwardMaster_Result> dupChk = BALOutward.GET_OGMOutward(int.Parse(OGMMId.ToString()), 0, false, "", "", 0, "").Where(drDup => drDup.FullCNoteNo.ToUpper() == fullCNoteNo.ToUpper() && drDup.OGMOutwardDId != int.Parse(OGMDId.ToString())).ToList();
+            List<USP_GET_OGMOutwardMaster_Result> dupChk = BALOutward.GET_OGMOutward(int.Parse(OGMMId), 0, false, "", "", 0, "").Where(drDup => drDup.FullCNoteNo.ToUpper() == fullCNoteNo.ToUpper() && drDup.OGMOutwardDId != int.Parse(OGMDId)).ToList();
             if (dupChk.Count > 0)
             {
                 return "{\"Status\":\"0\",\"Error\":\"Duplicate Entry.\"}";
             }
 
             List<USP_CHK_CNote_Incoming_Result> CHK_CNote;
-            CHK_CNote = new CNoteMaster_BAL().CHK_CNoteIncoming("", Extension.ToNumber(fullCNoteNo), Extension.ToNumber(fullCNoteNo), true);
+            CHK_CNote = new CNoteMaster_BAL().CHK_CNoteIncoming("", fullCNoteNo.ToNumber(), fullCNoteNo.ToNumber(), true);
             if (CHK_CNote.Count > 0)
             {
-                prefix = CHK_CNote[0].Prefix.ToString();
-                cNoteNo = Extension.ToNumber(fullCNoteNo);
+                prefix = CHK_CNote[0].Prefix;
+                cNoteNo = fullCNoteNo.ToNumber();
                 fullCNoteNo = prefix + cNoteNo;
             }
 
@@ -43,7 +43,7 @@ namespace mCourier_WCF
             }
 
             long d;
-            d = BALOutward.InsertUpdateOGMOutwardDetails(int.Parse(OGMDId), int.Parse(OGMMId), int.Parse(pId), prefix, fullCNoteNo, bagNo, bagType, cNoteNo, int.Parse(weightKgs), int.Parse(weightGms), int.Parse(noOfPcs), remarks, ((isReceived == "1") ? true : false), int.Parse(userID), int.Parse(destination));
+            d = BALOutward.InsertUpdateOGMOutwardDetails(int.Parse(OGMDId), int.Parse(OGMMId), int.Parse(pId), prefix, fullCNoteNo, bagNo, bagType, cNoteNo, int.Parse(weightKgs), int.Parse(weightGms), int.Parse(noOfPcs), remarks, isReceived == "1", int.Parse(userID), int.Parse(destination));
             return "{\"Status\":\"1\",\"OGMDID\":\"" + d + "\"}";
         }
 
@@ -78,7 +78,7 @@ namespace mCourier_WCF
             Inward_BAL BALInward = new Inward_BAL();
 
             List<USP_CHK_CNote_AlloteBranch_Result> BlockSeriesNew;
-            BlockSeriesNew = BALCNote.CHK_BlockSeries("", Extension.ToNumber(CNoteNO), Extension.ToNumber(CNoteNO));
+            BlockSeriesNew = BALCNote.CHK_BlockSeries("", CNoteNO.ToNumber(), CNoteNO.ToNumber());
 
             if (BlockSeriesNew.Count > 0)
             {
@@ -96,7 +96,7 @@ namespace mCourier_WCF
             }
 
 
-            CHK_CNote = BALCNote.CHK_CNoteAlloteBranch("", Extension.ToNumber(CNoteNO), Extension.ToNumber(CNoteNO));
+            CHK_CNote = BALCNote.CHK_CNoteAlloteBranch("", CNoteNO.ToNumber(), CNoteNO.ToNumber());
             if (CHK_CNote.Count > 0)
             {
                 prefix = "";
@@ -111,7 +111,7 @@ namespace mCourier_WCF
                 string originId = "0";
 
 
-                prefix = CHK_CNote[0].Prefix.ToString();
+                prefix = CHK_CNote[0].Prefix;
                 productId = CHK_CNote[0].ProductId.ToString();
 
                 ProductMaster_BAL BALProduct = new ProductMaster_BAL();
@@ -129,9 +129,9 @@ namespace mCourier_WCF
                         List<USP_GET_BookingByCNote_Result> Booking;
                         List<USP_SEL_BookingDetailsByCNote_MultiPcs_Result> multiBooking;
 
-                        Booking = BALBook.getBookingByCNoteNo(prefix + Extension.ToNumber(CNoteNO));
+                        Booking = BALBook.getBookingByCNoteNo(prefix + CNoteNO.ToNumber());
 
-                        multiBooking = BALBook.selBookingDetailsByCNoteMultiPcs(prefix + Extension.ToNumber(CNoteNO));
+                        multiBooking = BALBook.selBookingDetailsByCNoteMultiPcs(prefix + CNoteNO.ToNumber());
                         if (Booking.Count == 0 && multiBooking.Count == 0)
                         {
                             //Inserting Notification
@@ -200,7 +200,7 @@ namespace mCourier_WCF
                 {
                     return "{\"Status\":\"0\",\"Error\":\"Product Not Found.\"}";
                 }
-                if (Product[0].ProductName.ToString().ToUpper() != "DOCUMENT" && Product[0].ProductName.ToString().ToUpper() != "ASSOCIATEP")
+                if (Product[0].ProductName.ToUpper() != "DOCUMENT" && Product[0].ProductName.ToUpper() != "ASSOCIATEP")
                 {
                     if (toCityId != int.Parse(cityId))
                     {
@@ -210,7 +210,7 @@ namespace mCourier_WCF
                         {
                             if (Branch[0].IsOGMInward.Value)
                             {
-                                if (BALInward.CHK_OGMInward(int.Parse(branchId), Extension.ToNumber(CNoteNO)).Count == 0)
+                                if (BALInward.CHK_OGMInward(int.Parse(branchId), CNoteNO.ToNumber()).Count == 0)
                                 {
                                     return "{\"Status\":\"0\",\"Error\":\"Inward Not Found.You can not do Out for Delivery.\"}";
                                 }
@@ -218,9 +218,9 @@ namespace mCourier_WCF
                         }
                     }
                 }
-                else if (Product[0].ProductName.ToString().ToUpper() == "DOCUMENT")
+                else if (Product[0].ProductName.ToUpper() == "DOCUMENT")
                 {
-                    if (BALBook.ValidateDocBookingCompulsory(Extension.ToNumber(CNoteNO)) == false)
+                    if (BALBook.ValidateDocBookingCompulsory(CNoteNO.ToNumber()) == false)
                     {
                         //Inserting Notification
                         try
@@ -245,7 +245,7 @@ namespace mCourier_WCF
 
                     List<USP_SEL_Booking_Details_Result> BookingDetail = BALBook.selBookingDetails(0, OutForDelivery[0].BookingId);
 
-                    BookingDetail = BookingDetail.Where(d => d.PCNote == prefix + Extension.ToNumber(CNoteNO)).ToList();
+                    BookingDetail = BookingDetail.Where(d => d.PCNote == prefix + CNoteNO.ToNumber()).ToList();
 
                     if (BookingDetail.Count > 0)
                     {
@@ -294,7 +294,7 @@ namespace mCourier_WCF
 
         public string ValidateOGMOutwardCNote(string branchId, string CNoteNo, string outwardType, string userName, string branchName, string ogmNo, string forwardedToBranch, string cityId, string userId)
         {
-            CNoteNo = Extension.ToNumber(CNoteNo);
+            CNoteNo = CNoteNo.ToNumber();
             CNoteMaster_BAL BALCNote = new CNoteMaster_BAL();
 
             Notification_BAL BALNotification = new Notification_BAL();
@@ -330,7 +330,7 @@ namespace mCourier_WCF
             if (CHK_CNote.Count > 0)
             {
                 productId = CHK_CNote[0].ProductId.Value.ToString();
-                prefix = CHK_CNote[0].Prefix.ToString();
+                prefix = CHK_CNote[0].Prefix;
 
                 ProductMaster_BAL BALProduct = new ProductMaster_BAL();
 
@@ -341,9 +341,9 @@ namespace mCourier_WCF
                 {
                     productName = Product[0].ProductName;
 
-                    if (Product[0].ProductName.ToString().ToLower() == "sheet" || Product[0].ProductName.ToString().ToLower() == "multi" || Product[0].ProductName.ToString().ToLower() == "bag")
+                    if (Product[0].ProductName.ToLower() == "sheet" || Product[0].ProductName.ToLower() == "multi" || Product[0].ProductName.ToLower() == "bag")
                     {
-                        if (Product[0].ProductName.ToString().ToLower() != "multi")
+                        if (Product[0].ProductName.ToLower() != "multi")
                         {
                             return "{\"Status\":\"0\",\"Error\":\"Invalid Product " + Product[0].ProductName.ToUpper() + "\"}";
                         }
@@ -531,7 +531,7 @@ namespace mCourier_WCF
 
                     }
 
-                    if ((Product[0].ProductName.ToString().ToUpper() != "DOCUMENT" && Product[0].ProductName.ToString().ToUpper() != "ASSOCIATEP") && (toCityId != int.Parse(cityId) && toCityId != -99))
+                    if ((Product[0].ProductName.ToUpper() != "DOCUMENT" && Product[0].ProductName.ToUpper() != "ASSOCIATEP") && (toCityId != int.Parse(cityId) && toCityId != -99))
                     {
                         List<USP_GET_BranchMaster_Result> Branch = new BranchMaster_BAL().GET_Branch(int.Parse(branchId), 0, 0, 0, 0, 0);
                         if (Branch.Count > 0)
@@ -579,7 +579,7 @@ namespace mCourier_WCF
                     return "{\"Status\":\"0\",\"Error\":\"Duplicate Bag No found.\"}";
                 }
 
-                if (new CNoteMaster_BAL().CHK_CNoteAlloteBranch("", Extension.ToNumber(bagNo), Extension.ToNumber(bagNo)).Where(d => d.ProductId == 8 && d.BranchId == int.Parse(branchId)).ToList().Count == 0)
+                if (new CNoteMaster_BAL().CHK_CNoteAlloteBranch("", bagNo.ToNumber(), bagNo.ToNumber()).Where(d => d.ProductId == 8 && d.BranchId == int.Parse(branchId)).ToList().Count == 0)
                 {
                     return "{\"Status\":\"0\",\"Error\":\"Bag allotment not found.\"}";
                 }
@@ -683,7 +683,7 @@ namespace mCourier_WCF
         public string selProductUpdate(string cNoteNo)
         {
             List<USP_CHK_CNote_Incoming_Result> CHK_CNote;
-            CHK_CNote = new CNoteMaster_BAL().CHK_CNoteIncoming("", Extension.ToNumber(cNoteNo.ToString()), Extension.ToNumber(cNoteNo.ToString()), true);
+            CHK_CNote = new CNoteMaster_BAL().CHK_CNoteIncoming("", cNoteNo.ToNumber(), cNoteNo.ToNumber(), true);
 
             if (CHK_CNote.Count > 0)
             {
@@ -695,7 +695,7 @@ namespace mCourier_WCF
 
                 if (Product.Count > 0)
                 {
-                    if (Product[0].ProductName.ToString().ToLower() == "sheet" || Product[0].ProductName.ToString().ToLower() == "multi" || Product[0].ProductName.ToString().ToLower() == "bag" || Product[0].ProductName.ToString().ToLower() == "topay")
+                    if (Product[0].ProductName.ToLower() == "sheet" || Product[0].ProductName.ToLower() == "multi" || Product[0].ProductName.ToLower() == "bag" || Product[0].ProductName.ToLower() == "topay")
                     {
                         return "{\"Status\":\"0\",\"Error\":\"Invalid Product.\"}";
                     }

@@ -186,7 +186,7 @@ namespace mCourier_WCF
             var res = BBAL.InsertUpdateBooking(-1, "", DateTime.Now, int.Parse(productId), prefix, prefix.ToUpper() + fullCNoteNO.ToNumber(), cNoteNo.ToNumber(), 
                 int.Parse(clientId), int.Parse(SBBranchId) > 0 ? int.Parse(SBBranchId) : int.Parse(branchId), bookingMode,
                 typeId, bookingImage, "NO", "", consignorName, "", "", "", consigneeName, "", "", destination.Length > 0 ? int.Parse(destination) : 0, wtKgs.Length > 0 ? int.Parse(wtKgs) : 0, wtGrm.Length > 0 ? int.Parse(wtGrm) : 0, pcs.Length > 0 ? int.Parse(pcs) : 1,
-                false, "", 0, "", 0, 0, 0, 0, remarks, int.Parse(userId), int.Parse(stateId), "", int.Parse(chWt.Split('.')[0].ToString()), int.Parse(chWt.Split('.')[1].PadRight(3, '0').Substring(0, 3)), "Fast Booking APK", refNo, 18, int.Parse(SBBranchId) > 0 ? int.Parse(branchId) : 0, 0, 0, "", 0, "");
+                false, "", 0, "", 0, 0, 0, 0, remarks, int.Parse(userId), int.Parse(stateId), "", int.Parse(chWt.Split('.')[0]), int.Parse(chWt.Split('.')[1].PadRight(3, '0').Substring(0, 3)), "Fast Booking APK", refNo, 18, int.Parse(SBBranchId) > 0 ? int.Parse(branchId) : 0, 0, 0, "", 0, "");
             if (res == true)
             {
                 var bookRes = BBAL.getBookingByCNoteNo(prefix.ToUpper() + cNoteNo.ToNumber());
@@ -197,8 +197,8 @@ namespace mCourier_WCF
                     {
                         if (item.Trim().Length > 0)
                         {
-                            BBAL.saveBookingDetails(0, bookRes[0].BookingId, item, int.Parse(multiPCSWtKg.Split(',')[incl].ToString()), int.Parse(multiPCSWtGrm.Split(',')[incl].ToString()), bookRes[0].BookingId.ToString(),
-                                decimal.Parse(multiPCSWtKg.Split(',')[incl].ToString() + "." + int.Parse(multiPCSWtGrm.Split(',')[incl].ToString()).ToString("000")));
+                            BBAL.saveBookingDetails(0, bookRes[0].BookingId, item, int.Parse(multiPCSWtKg.Split(',')[incl]), int.Parse(multiPCSWtGrm.Split(',')[incl]), bookRes[0].BookingId.ToString(),
+                                decimal.Parse(multiPCSWtKg.Split(',')[incl] + "." + int.Parse(multiPCSWtGrm.Split(',')[incl]).ToString("000")));
                         }
                         incl = incl + 1;
                     }
@@ -249,7 +249,7 @@ namespace mCourier_WCF
             var res = BBAL.InsertUpdateBooking(int.Parse(bookingId), "", dt, int.Parse(productId), prefix, prefix.ToUpper() + fullCNoteNO.ToNumber(), cNoteNo.ToNumber(),
                 int.Parse(clientId), int.Parse(SBBranchId) > 0 ? int.Parse(SBBranchId) : int.Parse(branchId), bookingMode,
                 typeId, bookingImage, "NO", "", consignorName, "", "", "", consigneeName, "", "", destination.Length > 0 ? int.Parse(destination) : 0, wtKgs.Length > 0 ? int.Parse(wtKgs) : 0, wtGrm.Length > 0 ? int.Parse(wtGrm) : 0, pcs.Length > 0 ? int.Parse(pcs) : 1,
-                false, "", 0, "", 0, 0, 0, 0, remarks, int.Parse(userId), int.Parse(stateId), "", int.Parse(chWt.Split('.')[0].ToString()), int.Parse(chWt.Split('.')[1].PadRight(3, '0').Substring(0, 3)), "Fast Booking APK", refNo, 18, int.Parse(SBBranchId) > 0 ? int.Parse(branchId) : 0, 0, 0, "", 0, "");
+                false, "", 0, "", 0, 0, 0, 0, remarks, int.Parse(userId), int.Parse(stateId), "", int.Parse(chWt.Split('.')[0]), int.Parse(chWt.Split('.')[1].PadRight(3, '0').Substring(0, 3)), "Fast Booking APK", refNo, 18, int.Parse(SBBranchId) > 0 ? int.Parse(branchId) : 0, 0, 0, "", 0, "");
 
             if (res == true)
             {
@@ -261,8 +261,8 @@ namespace mCourier_WCF
                     {
                         if (item.Trim().Length > 0)
                         {
-                            BBAL.saveBookingDetails(int.Parse(multiPCSBDId.Split(',')[incl].ToString()), bookRes[0].BookingId, item, int.Parse(multiPCSWtKg.Split(',')[incl].ToString()), int.Parse(multiPCSWtGrm.Split(',')[incl].ToString()), bookRes[0].BookingId.ToString(),
-                                decimal.Parse(multiPCSWtKg.Split(',')[incl].ToString() + "." + int.Parse(multiPCSWtGrm.Split(',')[incl].ToString()).ToString("000")));
+                            BBAL.saveBookingDetails(int.Parse(multiPCSBDId.Split(',')[incl]), bookRes[0].BookingId, item, int.Parse(multiPCSWtKg.Split(',')[incl]), int.Parse(multiPCSWtGrm.Split(',')[incl]), bookRes[0].BookingId.ToString(),
+                                decimal.Parse(multiPCSWtKg.Split(',')[incl] + "." + int.Parse(multiPCSWtGrm.Split(',')[incl]).ToString("000")));
                         }
                         incl = incl + 1;
                     }
