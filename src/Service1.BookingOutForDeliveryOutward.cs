@@ -21,8 +21,6 @@ namespace mCourier_WCF
         public string updateMultiBookingWithPincode(string bookingId, string productId, string prefix, string fullCNoteNO, string cNoteNo, string branchId, string bookingMode, string typeId, string refNo, string stateId, string wtKgs, string wtGrm, string chWt, string pcs, string destination, string clientId, string SBBranchId, string consignorName, string consigneeName, string remarks, string userId, string bookingImage, string bookingType, string pincode, string areaId, string bookingAmount, string gstAmount, string netAmount, string consignorMobile, string consignorAddress, string consigneeMobile, string consigneeAddress, string multiPCSNo, string multiPCSWtKg, string multiPCSWtGrm, string multiPCSBDId)
         {
             Booking_BAL objBooking = new Booking_BAL();
-            UserMaster_BAL objUser = new UserMaster_BAL();
-            CNoteMaster_BAL objCNote = new CNoteMaster_BAL();
             decimal _bookingAmount = 0; decimal _gstAmount = 0; decimal _netAmount = 0;
             decimal.TryParse(bookingAmount, out _bookingAmount);
             decimal.TryParse(gstAmount, out _gstAmount);

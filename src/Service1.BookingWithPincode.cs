@@ -16,7 +16,6 @@ namespace mCourier_WCF
             , string consignorMobile, string consignorAddress, string consigneeMobile, string consigneeAddress, string multiPCSNo, string multiPCSWtKg, string multiPCSWtGrm)
         {
             Booking_BAL _objBookBal = new Booking_BAL();
-            UserMaster_BAL _objUMBal = new UserMaster_BAL();
             CNoteMaster_BAL _objCNBal = new CNoteMaster_BAL();
             decimal _orgAmt = 0, _orgigst = 0, _orgNet = 0;
             decimal.TryParse(bookingAmount, out _orgAmt);

@@ -22,8 +22,7 @@ namespace mCourier_WCF
                 return "{\"Status\":\"0\",\"Error\":\"Duplicate Entry.\"}";
             }
 
-            List<USP_CHK_CNote_Incoming_Result> CHK_CNote;
-            CHK_CNote = new CNoteMaster_BAL().CHK_CNoteIncoming("", fullCNoteNo.ToNumber(), fullCNoteNo.ToNumber(), true);
+            List<USP_CHK_CNote_Incoming_Result> CHK_CNote = new CNoteMaster_BAL().CHK_CNoteIncoming("", fullCNoteNo.ToNumber(), fullCNoteNo.ToNumber(), true);
             if (CHK_CNote.Count > 0)
             {
                 prefix = CHK_CNote[0].Prefix;
@@ -42,8 +41,7 @@ namespace mCourier_WCF
                 weightGms = "50";
             }
 
-            long d;
-            d = BALOutward.InsertUpdateOGMOutwardDetails(int.Parse(OGMDId), int.Parse(OGMMId), int.Parse(pId), prefix, fullCNoteNo, bagNo, bagType, cNoteNo, int.Parse(weightKgs), int.Parse(weightGms), int.Parse(noOfPcs), remarks, isReceived == "1", int.Parse(userID), int.Parse(destination));
+            long d = BALOutward.InsertUpdateOGMOutwardDetails(int.Parse(OGMDId), int.Parse(OGMMId), int.Parse(pId), prefix, fullCNoteNo, bagNo, bagType, cNoteNo, int.Parse(weightKgs), int.Parse(weightGms), int.Parse(noOfPcs), remarks, isReceived == "1", int.Parse(userID), int.Parse(destination));
             return "{\"Status\":\"1\",\"OGMDID\":\"" + d + "\"}";
         }
 
@@ -51,13 +49,11 @@ namespace mCourier_WCF
         {
             OutForDelivery_BAL BALOfd = new OutForDelivery_BAL();
 
-            List<USP_SEL_Pending_OutForDeliveryDetail_Result> OFDdt;
-            OFDdt = BALOfd.SelPendingOFD(int.Parse(branchId), cNoteNo).ToList();
+            List<USP_SEL_Pending_OutForDeliveryDetail_Result> OFDdt = BALOfd.SelPendingOFD(int.Parse(branchId), cNoteNo).ToList();
 
             if (OFDdt.Count > 0)
             {
-                string JSONString = string.Empty;
-                JSONString = JsonConvert.SerializeObject(OFDdt);
+                string JSONString = JsonConvert.SerializeObject(OFDdt);
                 JSONString = "{\"Status\":\"1\", \"OFD\" : " + JSONString + "}";
 
                 return JSONString;
@@ -77,8 +73,7 @@ namespace mCourier_WCF
 
             Inward_BAL BALInward = new Inward_BAL();
 
-            List<USP_CHK_CNote_AlloteBranch_Result> BlockSeriesNew;
-            BlockSeriesNew = BALCNote.CHK_BlockSeries("", CNoteNO.ToNumber(), CNoteNO.ToNumber());
+            List<USP_CHK_CNote_AlloteBranch_Result> BlockSeriesNew = BALCNote.CHK_BlockSeries("", CNoteNO.ToNumber(), CNoteNO.ToNumber());
 
             if (BlockSeriesNew.Count > 0)
             {
@@ -118,20 +113,16 @@ namespace mCourier_WCF
                 Booking_BAL BALBook = new Booking_BAL();
 
                 int toCityId = 0;
-                List<USP_GET_ProductMaster_Result> Product;
-                Product = BALProduct.GET_Product(CHK_CNote[0].ProductId.Value);
+                List<USP_GET_ProductMaster_Result> Product = BALProduct.GET_Product(CHK_CNote[0].ProductId.Value);
 
                 if (Product.Count > 0)
                 {
                     prName = Product[0].ProductName;
                     if (Product[0].IsBookingCompulsory.Value)
                     {
-                        List<USP_GET_BookingByCNote_Result> Booking;
-                        List<USP_SEL_BookingDetailsByCNote_MultiPcs_Result> multiBooking;
+                        List<USP_GET_BookingByCNote_Result> Booking = BALBook.getBookingByCNoteNo(prefix + CNoteNO.ToNumber());
 
-                        Booking = BALBook.getBookingByCNoteNo(prefix + CNoteNO.ToNumber());
-
-                        multiBooking = BALBook.selBookingDetailsByCNoteMultiPcs(prefix + CNoteNO.ToNumber());
+                        List<USP_SEL_BookingDetailsByCNote_MultiPcs_Result> multiBooking = BALBook.selBookingDetailsByCNoteMultiPcs(prefix + CNoteNO.ToNumber());
                         if (Booking.Count == 0 && multiBooking.Count == 0)
                         {
                             //Inserting Notification
@@ -188,8 +179,7 @@ namespace mCourier_WCF
                         }
 
 
-                        List<USP_GET_BranchMaster_Result> Branch;
-                        Branch = new BranchMaster_BAL().GET_Branch((Booking.Count > 0 ? Booking[0].BranchId.Value : multiBooking[0].BranchId.Value), 0, 0, 0, 0, 0);
+                        List<USP_GET_BranchMaster_Result> Branch = new BranchMaster_BAL().GET_Branch((Booking.Count > 0 ? Booking[0].BranchId.Value : multiBooking[0].BranchId.Value), 0, 0, 0, 0, 0);
                         if (Branch.Count > 0)
                         {
                             toCityId = Branch[0].CityId.Value;
@@ -204,8 +194,7 @@ namespace mCourier_WCF
                 {
                     if (toCityId != int.Parse(cityId))
                     {
-                        List<USP_GET_BranchMaster_Result> Branch;
-                        Branch = new BranchMaster_BAL().GET_Branch(int.Parse(branchId), 0, 0, 0, 0, 0);
+                        List<USP_GET_BranchMaster_Result> Branch = new BranchMaster_BAL().GET_Branch(int.Parse(branchId), 0, 0, 0, 0, 0);
                         if (Branch.Count > 0)
                         {
                             if (Branch[0].IsOGMInward.Value)
@@ -334,8 +323,7 @@ namespace mCourier_WCF
 
                 ProductMaster_BAL BALProduct = new ProductMaster_BAL();
 
-                List<USP_GET_ProductMaster_Result> Product;
-                Product = BALProduct.GET_Product(CHK_CNote[0].ProductId.Value);
+                List<USP_GET_ProductMaster_Result> Product = BALProduct.GET_Product(CHK_CNote[0].ProductId.Value);
 
                 if (Product.Count > 0)
                 {
@@ -589,23 +577,21 @@ namespace mCourier_WCF
                 }
             }
             else
-#endregion
             {
                 return "{\"Status\":\"1\",\"BagNo\":\"" + bagNo + "\"}";
             }
+            #endregion
         }
 
 
         public string selCoLoader(string clId, string branchId)
         {
-            List<USP_SEL_CoLoader_Result> CLdt;
             CoLoader_BAL BALCoLoader = new CoLoader_BAL();
-            CLdt = BALCoLoader.selCoLoader(int.Parse(clId), int.Parse(branchId));
+            List<USP_SEL_CoLoader_Result> CLdt = BALCoLoader.selCoLoader(int.Parse(clId), int.Parse(branchId));
 
             if (CLdt.Count > 0)
             {
-                string JSONString = string.Empty;
-                JSONString = JsonConvert.SerializeObject(CLdt);
+                string JSONString = JsonConvert.SerializeObject(CLdt);
                 JSONString = "{\"Status\":\"1\", \"CLData\" : " + JSONString + "}";
 
                 return JSONString;
@@ -619,12 +605,10 @@ namespace mCourier_WCF
 
         public string selNoDeliveryReason()
         {
-            List<USP_GET_NoDeliveryReasonMaster_Result> NoDeliveryData;
-            NoDeliveryData = new OtherMasters_BAL().GET_NoDelivery(0);
+            List<USP_GET_NoDeliveryReasonMaster_Result> NoDeliveryData = new OtherMasters_BAL().GET_NoDelivery(0);
             if (NoDeliveryData.Count > 0)
             {
-                string JSONString = string.Empty;
-                JSONString = JsonConvert.SerializeObject(NoDeliveryData);
+                string JSONString = JsonConvert.SerializeObject(NoDeliveryData);
                 JSONString = "{\"Status\":\"1\", \"NoDelReason\" : " + JSONString + "}";
 
                 return JSONString;
@@ -636,14 +620,12 @@ namespace mCourier_WCF
         }
         public string selOutForDelivery(string branchId, string fromDate, string toDate, string isDrsUpdate, string isScanDone, string dbId)
         {
-            List<USP_SEL_OutForDelivery_Result> OFDdt;
             OutForDelivery_BAL BALOFD = new OutForDelivery_BAL();
-            OFDdt = BALOFD.SEL_OutforDelivery(int.Parse(branchId), fromDate, toDate, isDrsUpdate, isScanDone, "", 0, int.Parse(dbId));
+            List<USP_SEL_OutForDelivery_Result> OFDdt = BALOFD.SEL_OutforDelivery(int.Parse(branchId), fromDate, toDate, isDrsUpdate, isScanDone, "", 0, int.Parse(dbId));
 
             if (OFDdt.Count > 0)
             {
-                string JSONString = string.Empty;
-                JSONString = JsonConvert.SerializeObject(OFDdt);
+                string JSONString = JsonConvert.SerializeObject(OFDdt);
                 JSONString = "{\"Status\":\"1\", \"OFD\" : " + JSONString + "}";
 
                 return JSONString;
@@ -656,9 +638,8 @@ namespace mCourier_WCF
 
         public string SelOutForDeliveryUpdate(string odId, string branchId, string userId, string isConfirm)
         {
-            List<USP_GET_OutForDeliveryMaster_Result> OFDdt;
             OutForDelivery_BAL BALOFD = new OutForDelivery_BAL();
-            OFDdt = BALOFD.GET_OutForDelivery(int.Parse(odId), int.Parse(branchId), int.Parse(userId), isConfirm);
+            List<USP_GET_OutForDeliveryMaster_Result> OFDdt = BALOFD.GET_OutForDelivery(int.Parse(odId), int.Parse(branchId), int.Parse(userId), isConfirm);
 
             if (isConfirm == "-1")
             {
@@ -667,8 +648,7 @@ namespace mCourier_WCF
 
             if (OFDdt.Count > 0)
             {
-                string JSONString = string.Empty;
-                JSONString = JsonConvert.SerializeObject(OFDdt);
+                string JSONString = JsonConvert.SerializeObject(OFDdt);
                 JSONString = "{\"Status\":\"1\", \"OFD\" : " + JSONString + "}";
 
                 return JSONString;
@@ -682,16 +662,14 @@ namespace mCourier_WCF
 
         public string selProductUpdate(string cNoteNo)
         {
-            List<USP_CHK_CNote_Incoming_Result> CHK_CNote;
-            CHK_CNote = new CNoteMaster_BAL().CHK_CNoteIncoming("", cNoteNo.ToNumber(), cNoteNo.ToNumber(), true);
+            List<USP_CHK_CNote_Incoming_Result> CHK_CNote = new CNoteMaster_BAL().CHK_CNoteIncoming("", cNoteNo.ToNumber(), cNoteNo.ToNumber(), true);
 
             if (CHK_CNote.Count > 0)
             {
                 ProductMaster_BAL BALProduct = new ProductMaster_BAL();
                 Booking_BAL BALBook = new Booking_BAL();
 
-                List<USP_GET_ProductMaster_Result> Product;
-                Product = BALProduct.GET_Product(CHK_CNote[0].ProductId.Value);
+                List<USP_GET_ProductMaster_Result> Product = BALProduct.GET_Product(CHK_CNote[0].ProductId.Value);
 
                 if (Product.Count > 0)
                 {
@@ -701,8 +679,7 @@ namespace mCourier_WCF
                     }
                     else
                     {
-                        string JSONString = string.Empty;
-                        JSONString = JsonConvert.SerializeObject(Product);
+                        string JSONString = JsonConvert.SerializeObject(Product);
                         JSONString = "{\"Status\":\"1\", \"ProductData\" : " + JSONString + "}";
 
                         return JSONString;

@@ -128,7 +128,6 @@ namespace mCourier_WCF
         public string saveMultiBooking(string productId, string prefix, string fullCNoteNO, string cNoteNo, string branchId, string bookingMode, string typeId, string refNo, string stateId, string wtKgs, string wtGrm, string chWt, string pcs, string destination, string clientId, string SBBranchId, string consignorName, string consigneeName, string remarks, string userId, string bookingImage, string multiPCSNo, string multiPCSWtKg, string multiPCSWtGrm)
         {
             Booking_BAL BBAL = new Booking_BAL();
-            UserMaster_BAL UBAL = new UserMaster_BAL();
             CNoteMaster_BAL CNMBAL = new CNoteMaster_BAL();
 
             var blockRes = CNMBAL.CHK_BlockSeries("", cNoteNo.ToNumber(), cNoteNo.ToNumber());
@@ -211,8 +210,6 @@ namespace mCourier_WCF
         public string updateMultiBooking(string bookingId, string productId, string prefix, string fullCNoteNO, string cNoteNo, string branchId, string bookingMode, string typeId, string refNo, string stateId, string wtKgs, string wtGrm, string chWt, string pcs, string destination, string clientId, string SBBranchId, string consignorName, string consigneeName, string remarks, string userId, string bookingImage, string multiPCSNo, string multiPCSWtKg, string multiPCSWtGrm, string multiPCSBDId)
         {
             Booking_BAL BBAL = new Booking_BAL();
-            UserMaster_BAL UBAL = new UserMaster_BAL();
-            CNoteMaster_BAL CNMBAL = new CNoteMaster_BAL();
 
             if (refNo.Trim().Length > 0)
             {
