@@ -516,7 +516,7 @@ namespace mCourier_WCF
         public string getMaxOGMNo(string outTypeId, string cityCode, string cityName, string branchId, string branchName, string roleId)
         {
             string _ogmPrefix = "";
-            string ogmNo = ""; ;
+            string ogmNo = "";
             if (outTypeId.ToLower() == "document")
             {
                 _ogmPrefix = "D";
